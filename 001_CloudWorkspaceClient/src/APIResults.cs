@@ -2,7 +2,7 @@ using System;
 using System.IO.Compression;
 using System.Security.Authentication;
 using System.Windows.Forms;
-using Library;
+using static Cloud_Workspace_Client.Library;
 using Newtonsoft.Json;
 
 namespace Cloud_Workspace_Client

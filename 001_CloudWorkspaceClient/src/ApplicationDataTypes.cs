@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using System.IO;
 using System.Linq;
 using System.Diagnostics;
-using CWAPI;
+using static Cloud_Workspace_Client.CWAPI;
 using SharedCrypt;
 using System.Security;
 

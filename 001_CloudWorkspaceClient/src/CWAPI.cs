@@ -770,7 +770,7 @@ namespace Cloud_Workspace_Client
             {
                 CWClientTelemetryApplications = new List<CWClientTelemetryApplication>();
                 OperatingSystemArchitecture = SharedLibrary.Is64Bit ? "64-bit" : "32-bit";
-                OperatingSystem = SharedLibrary.OSVersionString;
+                OperatingSystem = SharedLibrary.VersionString;
                 OperatingSystemVersion = SharedLibrary.OSVersion.ToString();
                 OperatingSystemBuild = SharedLibrary.OSVersion.Build.ToString();
                 TotalRAM = 0;

@@ -20,6 +20,7 @@ using Microsoft.Win32;
 using Newtonsoft.Json;
 using SharedCrypt;
 using static Cloud_Workspace_Client.Library;
+using ColorPalette = Cloud_Workspace_Client.Library.ColorPalette;
 
 namespace Cloud_Workspace_Client
 {

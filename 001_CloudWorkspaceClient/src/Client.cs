@@ -10,7 +10,7 @@ using System.Security.Principal;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Newtonsoft.Json;
-using static SharedLibrary;
+using static Cloud_Workspace_Setup.SharedLibrary;
 
 namespace Cloud_Workspace_Client
 {
@@ -19,6 +19,27 @@ namespace Cloud_Workspace_Client
     /// </summary>
     public partial class Client : Form
     {
+        private UserData Data;
+        private Connection CurrentConnection;
+        private List<Connection> ActiveConnections;
+        private CWAPI APIClient;
+        private Diagnostics ActiveDiagnostic;
+        private RDPFile RDP;
+        private Library.ColorPalette Colors;
+
+        public Client()
+        {
+            Data = ApplicationDataFile.Load();
+            CurrentConnection = new Connection();
+            ActiveConnections = new List<Connection>();
+            RDP = new RDPFile();
+            Colors = new Library.ColorPalette();
+            APIClient = new CWAPI(Library.RegistryData.UseBetaAPI);
+
+            InitializeComponent();
+            PaintForm();
+        }
+
         #region EventHandlers
         // Connect button
         private async void btnSubmit_Click(object sender, EventArgs e)
@@ -1024,6 +1045,89 @@ namespace Cloud_Workspace_Client
                 ((TextBox)sender).BackColor = ((TextBox)sender).ReadOnly ? Color.Gainsboro : Color.White;
             else if (sender.GetType().Name == "MaskedTextBox")
                 ((MaskedTextBox)sender).BackColor = ((MaskedTextBox)sender).ReadOnly ? Color.Gainsboro : Color.White;
+        }
+
+        private async void btnRemoteApps_Click(object sender, EventArgs e)
+        {
+            if (btnRemoteApps.Tag.Equals("Refresh"))
+            {
+                btnRemoteApps.Enabled = false;
+                UseWaitCursor = true;
+                Refresh();
+
+                // Each app service has its own RDWeb feed; without a list, the account's own feed is used.
+                var URLs = new List<string>();
+                if (CurrentConnection.Details.ApplicationServices != null)
+                    CurrentConnection.Details.ApplicationServices.ForEach(x => URLs.Add(x.RemoteAppURL));
+                if (URLs.Count == 0)
+                    URLs.Add(CurrentConnection.Details.RemoteAppURL);
+
+                CurrentConnection.AppServices.Clear();
+                foreach (var URL in URLs)
+                {
+                    var Service = await APIClient.Get_RemoteApps(URL, CurrentConnection.Details, Data, CurrentConnection.Details.RDPCertificate, CurrentConnection.Details.RDPCertificatePassword);
+                    if (Service.Failed)
+                        lblErrorConnection.Text = Service.Error.Split('\r', '\n')[0];
+                    else
+                        CurrentConnection.AppServices.Add(Service);
+                }
+
+                // One entry per app, below a back button to the Connect tab
+                panelRemoteApps.Controls.Clear();
+                var Back = new Button() { BackgroundImage = GetRABackButton(), BackgroundImageLayout = ImageLayout.Center, FlatStyle = FlatStyle.Flat, Size = new Size(32, 32), Location = new Point(0, 4) };
+                Back.FlatAppearance.BorderSize = 0;
+                Back.Click += (s, a) => tabControl.SelectedTab = tabConnect;
+                panelRemoteApps.Controls.Add(Back);
+
+                var Top = 40;
+                foreach (var Service in CurrentConnection.AppServices)
+                    foreach (var App in Service.RemoteApps)
+                    {
+                        var Entry = new Button()
+                        {
+                            Text = App.Title,
+                            TextAlign = ContentAlignment.MiddleLeft,
+                            TextImageRelation = TextImageRelation.ImageBeforeText,
+                            ImageAlign = ContentAlignment.MiddleLeft,
+                            FlatStyle = FlatStyle.Flat,
+                            ForeColor = Colors.Primary,
+                            Size = new Size(390, 40),
+                            Location = new Point(0, Top)
+                        };
+                        Entry.FlatAppearance.BorderSize = 0;
+                        try { Entry.Image = new Icon(Service.AppServiceDirectory + "\\" + App.Title + ".ico", 32, 32).ToBitmap(); }
+                        catch (Exception Ex) { Log.Add(Ex, "Cloud_Workspace_Client.btnRemoteApps_Click() - icon of " + App.Title); }
+                        Entry.Click += (s, a) => LaunchRemoteApp(Service, App);
+                        panelRemoteApps.Controls.Add(Entry);
+                        Top += 44;
+                    }
+
+                btnRemoteApps.Tag = "Loaded";
+                btnRemoteApps.Enabled = true;
+                UseWaitCursor = false;
+            }
+
+            tabControl.SelectedTab = tabRemoteApp;
+        }
+
+        /// <summary>
+        /// Launches a RemoteApp with its service's credentials, tracked like the desktop so that
+        /// RunInBackground waits for it and removes the credentials after it.
+        /// </summary>
+        private void LaunchRemoteApp(CWAPI.RemoteAppService Service, CWAPI.RemoteApp App)
+        {
+            Service.Credentials.ForEach(c => c.InjectCreds());
+
+            Process p = Process.Start(new ProcessStartInfo()
+            {
+                FileName = "mstsc.exe",
+                Arguments = "\"" + Service.AppServiceDirectory + "\\" + App.Title + ".rdp\"",
+                UseShellExecute = false
+            });
+            CurrentConnection.ActiveProcesses.Add(p);
+            CurrentConnection.Credentials.AddRange(Service.Credentials);
+            if (!ActiveConnections.Contains(CurrentConnection))
+                ActiveConnections.Add(CurrentConnection);
         }
 
         private void BtnWvd_Click(object sender, EventArgs e) => BringToWVDScreen();

@@ -355,7 +355,7 @@ namespace Cloud_Workspace_Client
                 Secondary = RegistryData.Brand_SecondaryColor;
             }
 
-            public class ZENRERIX
+            public class CJ
             {
                 public class CloudDeepBlue
                 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
-using Library;
+using static Cloud_Workspace_Client.Library;
 using NullOps.RdpSigner;
 
 namespace Cloud_Workspace_Client

@@ -26,6 +26,7 @@ namespace Cloud_Workspace_Setup
         public static string RDPFilePath = string.Concat(LocalRepository, @"\Cloud Workspace.rdp");
         public static string UserDataFilePath = string.Concat(LocalRepository, @"\user.dat");
         public static string RemoteAppPath = string.Concat(LocalRepository, @"\Remote Applications");
+        public static string UserConnectionDataPath = string.Concat(LocalRepository, @"\Connections");
         public static JavaScriptSerializer Serializer = new JavaScriptSerializer();
         public static string ProgramFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
         public static string ProgramData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
@@ -48,13 +49,12 @@ namespace Cloud_Workspace_Setup
 
         private static KeyValuePair<string, Version> _VersionInfo = _GetOSVersion();
         public static string VersionString = _VersionInfo.Key;
+        public static Version OSVersion = _VersionInfo.Value;
         public static bool IsCompatibleOS = _VersionInfo.Value.Major == 6 && _VersionInfo.Value.Minor > 0 || _VersionInfo.Value.Major == 10;
         public static bool IsWindows7 = _VersionInfo.Value.Major == 6 && _VersionInfo.Value.Minor == 1;
         public static bool IsWindows10 = _VersionInfo.Value.Major == 10;
 
-        public static bool Is64Bit =
-             Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE", EnvironmentVariableTarget.Machine)
-                .ToString().Contains("64");
+        public static bool Is64Bit = Environment.Is64BitOperatingSystem;
 
         // Process Start Information
         public static ProcessStartInfo PSI_Admin = new ProcessStartInfo()
@@ -152,11 +152,11 @@ namespace Cloud_Workspace_Setup
             return null; //If we made it this far, we failed.
         }
 
-        public static Results SetHKLMRegistryEntry(RegistryKey Key, string Name, object Value, bool AllowEveryoneModify = false)
+        public static Results SetHKLMRegistryEntry(RegistryKey Key, string Name, object Value, RegistryValueKind Kind = RegistryValueKind.Unknown, bool AllowEveryoneModify = false)
         {
             try
             {
-                Key.SetValue(Name, Value);
+                Key.SetValue(Name, Value, Kind);
                 if (AllowEveryoneModify)
                 {
                     RegistrySecurity ACL = new RegistrySecurity();
@@ -269,7 +269,7 @@ namespace Cloud_Workspace_Setup
             }
         }
 
-        public static Results Unzip(string File, string Destination)
+        public static Results Unzip(string File, string Destination, bool Overwrite = false)
         {
             // Normalizes the path.
             Destination = Path.GetFullPath(Destination);
@@ -290,7 +290,7 @@ namespace Cloud_Workspace_Setup
 
                         if (entryDestinationPath.StartsWith(Destination, StringComparison.OrdinalIgnoreCase))
                         {
-                            entry.ExtractToFile(entryDestinationPath);
+                            entry.ExtractToFile(entryDestinationPath, Overwrite);
                         }
                     }
                 }
@@ -299,6 +299,31 @@ namespace Cloud_Workspace_Setup
                 {
                     Successful = true
                 };
+            }
+            catch (Exception ex) // an exception was encountered, so use our error handling
+            {
+                return new Results
+                {
+                    Successful = false,
+                    Exception = ex,
+                    Message = ex.Message
+                };
+            }
+        }
+
+        public static Results PingUri(string Host, int Timeout)
+        {
+            try
+            {
+                using (var ping = new System.Net.NetworkInformation.Ping())
+                {
+                    var reply = ping.Send(Host, Timeout);
+                    return new Results
+                    {
+                        Successful = reply.Status == System.Net.NetworkInformation.IPStatus.Success,
+                        Message = reply.Status.ToString()
+                    };
+                }
             }
             catch (Exception ex) // an exception was encountered, so use our error handling
             {
