@@ -1,0 +1,35 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Cloud_Workspace_Setup;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Cloud_Workspace_Client.Tests
+{
+    public class ClientTests
+    {
+        static Color Rgb(string name)
+        {
+            var rgb = ((string)SharedLibrary.BrandKey.GetValue(name)).Split(',').Select(int.Parse).ToArray();
+            return Color.FromArgb(rgb[0], rgb[1], rgb[2]);
+        }
+
+        [Fact]
+        public void MainWindowIsPaintedFromTheBrandRegistryValues()
+        {
+            using (var form = new Client())
+            {
+                var title = form.Controls.Find("lblTitleBar", true).Single();
+                var titleBar = form.Controls.Find("panelTitleBar", true).Single();
+                var version = form.Controls.Find("lblVersionNumber", true).Single();
+
+                Assert.Equal($"   {SharedLibrary.BrandKey.GetValue("CompanyName")} | {SharedLibrary.BaseKey.GetValue("ClientName")}", title.Text);
+                Assert.Equal(Rgb("PrimaryColor").ToArgb(), titleBar.BackColor.ToArgb());
+                Assert.Equal(Rgb("SecondaryColor").ToArgb(), form.BackColor.ToArgb());
+                Assert.EndsWith(Library.AssemblyVersion, version.Text);
+            }
+        }
+    }
+}
