@@ -207,14 +207,14 @@ namespace Cloud_Workspace_Client
                     try 
                     {
                         var Cached = new Connection();
-                        // Looks for a cache file named exactly after the username, ignoring case.
-                        // If none exists, Cached keeps its empty details and the stored-info path
-                        // is skipped.
+                        // Looks for the cache file SaveConnectionCache writes for this username
+                        // (<username>.cache), ignoring case. If none exists, Cached keeps its empty
+                        // details and the stored-info path is skipped.
                         foreach (string f in System.IO.Directory.GetFiles(UserConnectionDataPath))
                         {
                             System.IO.FileInfo fi = new System.IO.FileInfo(f);
                             
-                            if (fi.Name.Equals(CurrentConnection.Details.Username, StringComparison.InvariantCultureIgnoreCase))
+                            if (fi.Name.Equals(CurrentConnection.Details.Username + ".cache", StringComparison.InvariantCultureIgnoreCase))
                             {
                                 Cached = Connection.LoadConnectionCache(CurrentConnection.Details.Username);
                             }

@@ -1,0 +1,142 @@
+#!/usr/bin/env python3
+"""Stand-in for the broker API (a sign-in service that also starts machines), which is not
+rebuilt: a small HTTPS server on this machine that answers the client's requests from
+users.json, re-read on every request so a tester's edits take effect at once. What the client
+changes (started services, reset passwords) is kept in memory; what the real service would
+send or keep (reset codes, telemetry) is written to files in stubs/run.
+Usage: broker.py <run folder>   (stubs/setup.sh starts it)"""
+import base64, json, os, random, ssl, string, sys, threading, time
+from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+from urllib.parse import urlparse, parse_qs, unquote
+
+HERE = os.path.dirname(os.path.abspath(__file__))
+RUN = os.path.abspath(sys.argv[1])
+OWN_FIELDS = {"Password", "BrokerFails", "WakeSeconds", "PasswordMinLength", "Apps"}
+state = {"passwords": {}, "woken": {}, "unlocked": set(), "codes": {}}
+lock = threading.Lock()
+
+
+def users():
+    with open(os.path.join(HERE, "users.json")) as f:
+        return {k.lower(): v for k, v in json.load(f)["users"].items()}
+
+
+def find_user(name):
+    name = (name or "").lower()
+    user = users().get(name)
+    if user is None:
+        return name, None
+    user = dict(user)
+    with lock:
+        user["Password"] = state["passwords"].get(name, user.get("Password", ""))
+        if name in state["unlocked"]:
+            user["UserAccountLocked"] = user["UserPasswordExpired"] = False
+        woken = state["woken"].get(name)
+    if woken is not None and time.time() >= woken:
+        user["ServicesOnline"] = True
+    return name, user
+
+
+def details(name, user, password):
+    answer = {k: v for k, v in user.items() if k not in OWN_FIELDS}
+    answer["InvalidPassword"] = password != user["Password"]
+    cert = user.get("RDPCertificate")
+    if cert:
+        with open(os.path.join(RUN, cert), "rb") as f:
+            answer["RDPCertificate"] = base64.b64encode(f.read()).decode()
+        with open(os.path.join(RUN, cert + ".thumbprint")) as f:
+            answer["RDPCertificateThumbprint"] = f.read().strip()
+    else:
+        answer["RDPCertificate"] = ""
+    return answer
+
+
+def record(file_name, entry):
+    with lock, open(os.path.join(RUN, file_name), "a") as f:
+        f.write(json.dumps(entry) + "\n")
+
+
+class Handler(BaseHTTPRequestHandler):
+    protocol_version = "HTTP/1.1"
+
+    def send(self, status, body, content_type="application/json"):
+        if not isinstance(body, bytes):
+            body = (body if isinstance(body, str) else json.dumps(body)).encode()
+        self.send_response(status)
+        self.send_header("Content-Type", content_type)
+        self.send_header("Content-Length", str(len(body)))
+        # Headers and body go out in one write, so the whole answer can be read before the
+        # client closes its connection group (which it does before reading the body).
+        self._headers_buffer.append(b"\r\n" + body)
+        self.flush_headers()
+
+    def error(self, status, message):
+        self.send(status, {"Message": message})
+
+    def body(self):
+        length = int(self.headers.get("Content-Length") or 0)
+        return self.rfile.read(length) if length else b""
+
+    def route(self, method):
+        url = urlparse(self.path)
+        self.query = {k: v[0] for k, v in parse_qs(url.query).items()}
+        self.host = (self.headers.get("Host") or "").split(":")[0].lower()
+        parts = [unquote(p) for p in url.path.split("/") if p]
+        if self.host == "api.ipify.org":
+            return self.send(200, self.client_address[0], "text/plain")
+        if len(parts) >= 3 and parts[1] == "ServiceBroker":
+            return getattr(self, method + "_" + parts[2], self.not_found)(parts[3:])
+        if len(parts) == 3 and parts[1:] == ["Telemetry", "CWClient"] and method == "POST":
+            record("telemetry.jsonl", json.loads(self.body() or b"{}"))
+            return self.send(200, "true")
+        self.not_found(parts)
+
+    def not_found(self, _):
+        self.send(404, {"Message": "Not found."})
+
+    def do_GET(self):
+        self.route("GET")
+
+    def do_PUT(self):
+        self.route("PUT")
+
+    def do_POST(self):
+        self.route("POST")
+
+    def GET_Detailed(self, _):
+        name, user = find_user(self.query.get("Username"))
+        if user is None:
+            return self.error(404, "Username not found.")
+        if user.get("BrokerFails"):
+            self.close_connection = True
+            return
+        self.send(200, details(name, user, self.query.get("Password", "")))
+
+    def PUT_WakeOnDemand(self, _):
+        name, user = find_user(self.query.get("Username"))
+        if user is None:
+            return self.error(404, "Username not found.")
+        with lock:
+            state["woken"].setdefault(name, time.time() + user.get("WakeSeconds", 5))
+        self.send(200, "true")
+
+    def GET_WakeOnDemand(self, _):
+        name, user = find_user(self.query.get("Username"))
+        if user is None:
+            return self.error(404, "Username not found.")
+        self.send(200, "true" if user.get("ServicesOnline") else "false")
+
+    def log_message(self, fmt, *args):
+        sys.stderr.write("%s %s\n" % (self.host if hasattr(self, "host") else "-", fmt % args))
+
+
+def main():
+    server = ThreadingHTTPServer(("127.0.0.1", 443), Handler)
+    context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
+    context.load_cert_chain(os.path.join(RUN, "server.crt"), os.path.join(RUN, "server.key"))
+    server.socket = context.wrap_socket(server.socket, server_side=True, do_handshake_on_connect=False)
+    server.serve_forever()
+
+
+if __name__ == "__main__":
+    main()
