@@ -226,6 +226,8 @@ namespace Cloud_Workspace_Client
                         {
                             CurrentConnection.Details.UsingCachedInfo = true;
                             CurrentConnection.Details = Cached.Details;
+                            CurrentConnection.Services = Cached.Services;
+                            CurrentConnection.ServicesEstablished = Cached.ServicesEstablished;
                             lblErrorConnection.Text = "Using stored info. If this continues, please contact your Support Team.";
                             Log.Add("Using cached connection information.");
 

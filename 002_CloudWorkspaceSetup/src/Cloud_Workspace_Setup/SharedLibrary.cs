@@ -156,7 +156,9 @@ namespace Cloud_Workspace_Setup
         {
             try
             {
-                Key.SetValue(Name, Value, Kind);
+                // Unknown lets the value's own type decide, as SetValue(Name, Value) does.
+                if (Kind == RegistryValueKind.Unknown) Key.SetValue(Name, Value);
+                else Key.SetValue(Name, Value, Kind);
                 if (AllowEveryoneModify)
                 {
                     RegistrySecurity ACL = new RegistrySecurity();
