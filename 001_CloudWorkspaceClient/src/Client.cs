@@ -552,8 +552,11 @@ namespace Cloud_Workspace_Client
             // The ThinPrint registry value is written before mstsc is started.
             ToggleThinPrint(Data.Preferences.UseThinPrint);
 
-            // Credentials are injected before launch so mstsc can pick them up for the session.
-            new VDSCred(CurrentConnection.Details).InjectCreds();
+            // Credentials are injected before launch so mstsc can pick them up for the session,
+            // and kept with the connection so RunInBackground can remove them after it.
+            var Creds = new VDSCred(CurrentConnection.Details);
+            Creds.InjectCreds();
+            CurrentConnection.Credentials.Add(Creds);
 
             Process p = new Process()
             {

@@ -232,7 +232,7 @@ namespace Cloud_Workspace_Client
             domain = new RDPSetting("domain:s:", "");
             drivestoredirect = new RDPSetting("drivestoredirect:s:", "*");
             fulladdress = new RDPSetting("full address:s:", "");
-            gatewaybrokeringtype = new RDPSetting("gatewaybrokeringtype", "0");
+            gatewaybrokeringtype = new RDPSetting("gatewaybrokeringtype:i:", "0");
             gatewaycredentialsource = new RDPSetting("gatewaycredentialssource:i:", "4");
             gatewayhostname = new RDPSetting("gatewayhostname:s:", "");
             gatewayprofileusagemethod = new RDPSetting("gatewayprofileusagemethod:i:", "1");
@@ -255,7 +255,7 @@ namespace Cloud_Workspace_Client
             shellworkingdirectory = new RDPSetting("shell working directory:s:", "");
             smartsizing = new RDPSetting("smart sizing:i:", "");
             usemultimon = new RDPSetting("use multimon:i:", "1");
-            useredirectionservername = new RDPSetting("use redirection server name", "1");
+            useredirectionservername = new RDPSetting("use redirection server name:i:", "1");
             username = new RDPSetting("username:s:", "");
             videoplaybackmode = new RDPSetting("videoplaybackmode:i:", "1");
             winposstr = new RDPSetting("winposstr:s:", "");
