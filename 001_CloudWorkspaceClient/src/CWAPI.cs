@@ -35,6 +35,8 @@ namespace Cloud_Workspace_Client
         private readonly string _APIKey;
         private readonly string _Base64Creds;
         private bool _Expired { get; set; }
+        // The default of FormsAuthentication.FormsCookieName, which Mono can't read outside ASP.NET.
+        private const string FormsCookieName = ".ASPXAUTH";
         public CWAPI(bool BetaAPI)
         {
 
@@ -349,7 +351,7 @@ namespace Cloud_Workspace_Client
                         Request.CookieContainer = new CookieContainer();
                         Request.ReadWriteTimeout = 1 * 60000;
                         Request.Timeout = 1 * 60000;
-                        Request.CookieContainer.Add(new Cookie(FormsAuthentication.FormsCookieName, Cookie, "/", Request.RequestUri.Host));
+                        Request.CookieContainer.Add(new Cookie(FormsCookieName, Cookie, "/", Request.RequestUri.Host));
                         var Response = await Request.GetResponseAsync();
                         Request.ServicePoint.CloseConnectionGroup(Request.ConnectionGroupName);
 
@@ -370,7 +372,7 @@ namespace Cloud_Workspace_Client
                         Request.CookieContainer = new CookieContainer();
                         Request.ReadWriteTimeout = 1 * 60000;
                         Request.Timeout = 1 * 60000;
-                        Request.CookieContainer.Add(new Cookie(FormsAuthentication.FormsCookieName, Cookie, "/", Request.RequestUri.Host));
+                        Request.CookieContainer.Add(new Cookie(FormsCookieName, Cookie, "/", Request.RequestUri.Host));
                         Response = await Request.GetResponseAsync();
                         Request.ServicePoint.CloseConnectionGroup(Request.ConnectionGroupName);
 
@@ -393,27 +395,18 @@ namespace Cloud_Workspace_Client
 
                                 // Build the list of unique credential types needed by all remote applications from the information provided by CWMS
                                 if (Line.Contains("alternate full address:s:"))
-                                    RAData.Credentials.ForEach(cred =>
-                                    {
-                                        if (cred.Credentials.Where(c => c.Target.Equals(Line.Replace("alternate full address:s:", ""))).FirstOrDefault() == null)
-                                            RAData.Credentials.Add(new VDSCred(User, "TERMSRV/" + Line.Replace("alternate full address:s:", "")));
-                                    });
+                                    if (RAData.Credentials.Where(cred => cred.Credentials.Any(c => c.Target.Equals("TERMSRV/" + Line.Replace("alternate full address:s:", "")))).FirstOrDefault() == null)
+                                        RAData.Credentials.Add(new VDSCred(User, "TERMSRV/" + Line.Replace("alternate full address:s:", "")));
 
                                 // Build the list of unique credential types needed by all remote applications from the information provided by CWMS
                                 if (Line.Contains("gatewayhostname:s:"))
-                                    RAData.Credentials.ForEach(cred =>
-                                    {
-                                        if (cred.Credentials.Where(c => c.Target.Equals(Line.Replace("gatewayhostname:s:", ""))).FirstOrDefault() == null)
-                                            RAData.Credentials.Add(new VDSCred(User, "TERMSRV/" + Line.Replace("gatewayhostname:s:", "")));
-                                    });
+                                    if (RAData.Credentials.Where(cred => cred.Credentials.Any(c => c.Target.Equals("TERMSRV/" + Line.Replace("gatewayhostname:s:", "")))).FirstOrDefault() == null)
+                                        RAData.Credentials.Add(new VDSCred(User, "TERMSRV/" + Line.Replace("gatewayhostname:s:", "")));
 
                                 // Build the list of unique credential types needed by all remote applications from the information provided by CWMS
                                 if (Line.Contains("workspace id:s:"))
-                                    RAData.Credentials.ForEach(cred =>
-                                    {
-                                        if (cred.Credentials.Where(c => c.Target.Equals(Line.Replace("workspace id:s:", ""))).FirstOrDefault() == null)
-                                            RAData.Credentials.Add(new VDSCred(User, "TERMSRV/" + Line.Replace("workspace id:s:", "")));
-                                    });
+                                    if (RAData.Credentials.Where(cred => cred.Credentials.Any(c => c.Target.Equals("TERMSRV/" + Line.Replace("workspace id:s:", "")))).FirstOrDefault() == null)
+                                        RAData.Credentials.Add(new VDSCred(User, "TERMSRV/" + Line.Replace("workspace id:s:", "")));
                             }
                         }
 
@@ -458,8 +451,8 @@ namespace Cloud_Workspace_Client
         private static string _PathInFolder(string Folder, string Name)
         {
             var Path_ = Folder + "\\" + Name;
-            var Root = Path.GetFullPath(Folder + "\\");
-            if (!Root.EndsWith("\\")) Root += "\\";
+            var Root = Path.GetFullPath(Folder + Path.DirectorySeparatorChar);
+            if (!Root.EndsWith(Path.DirectorySeparatorChar.ToString())) Root += Path.DirectorySeparatorChar;
             if (!Path.GetFullPath(Path_).StartsWith(Root, StringComparison.OrdinalIgnoreCase))
                 throw new IOException("The name '" + Name + "' does not resolve to a location inside " + Root);
             return Path_;
@@ -470,7 +463,7 @@ namespace Cloud_Workspace_Client
             var Xml = "";
             var Request = (HttpWebRequest)WebRequest.Create(ConnectionUrl);
             Request.CookieContainer = new CookieContainer();
-            Request.CookieContainer.Add(new Cookie(FormsAuthentication.FormsCookieName, FormsAuthenticationCookie, "/", Request.RequestUri.Host));
+            Request.CookieContainer.Add(new Cookie(FormsCookieName, FormsAuthenticationCookie, "/", Request.RequestUri.Host));
             var Response = (HttpWebResponse)Request.GetResponse();
             Request.ServicePoint.CloseConnectionGroup(Request.ConnectionGroupName);
 

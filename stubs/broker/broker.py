@@ -5,20 +5,58 @@ users.json, re-read on every request so a tester's edits take effect at once. Wh
 changes (started services, reset passwords) is kept in memory; what the real service would
 send or keep (reset codes, telemetry) is written to files in stubs/run.
 Usage: broker.py <run folder>   (stubs/setup.sh starts it)"""
-import base64, json, os, random, ssl, string, sys, threading, time
+import base64, json, os, random, ssl, string, struct, sys, threading, time
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import urlparse, parse_qs, unquote
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 RUN = os.path.abspath(sys.argv[1])
 OWN_FIELDS = {"Password", "BrokerFails", "WakeSeconds", "PasswordMinLength", "Apps"}
-state = {"passwords": {}, "woken": {}, "unlocked": set(), "codes": {}}
+state = {"passwords": {}, "woken": {}, "unlocked": set(), "codes": {}, "cookies": set()}
+TSWF = "http://schemas.microsoft.com/ts/2007/05/tswf"
 lock = threading.Lock()
 
 
-def users():
+def data():
     with open(os.path.join(HERE, "users.json")) as f:
-        return {k.lower(): v for k, v in json.load(f)["users"].items()}
+        return json.load(f)
+
+
+def users():
+    return {k.lower(): v for k, v in data()["users"].items()}
+
+
+def blank_icon(size=16):
+    """A transparent 32-bit .ico: the placeholder for every app's icon."""
+    dib = struct.pack("<IiiHHIIiiII", 40, size, size * 2, 1, 32, 0, 0, 0, 0, 0, 0)
+    dib += b"\0" * (size * size * 4) + b"\0" * (((size + 31) // 32) * 4 * size)
+    return struct.pack("<HHH", 0, 1, 1) + struct.pack("<BBBBHHII", size, size, 0, 0, 1, 32, len(dib), 22) + dib
+
+
+def feed(service):
+    resources = "".join(
+        f'<Resource ID="{a["ID"]}" Alias="{a["ID"]}" Title="{a["Title"]}" Type="RemoteApp">'
+        f'<Icons><IconRaw FileType="Ico" FileURL="/RDWeb/Pages/rdp/{a["ID"]}.ico" /></Icons>'
+        f'<HostingTerminalServers><HostingTerminalServer>'
+        f'<ResourceFile FileExtension=".rdp" URL="/RDWeb/Pages/rdp/{a["ID"]}.rdp" />'
+        f'</HostingTerminalServer></HostingTerminalServers></Resource>'
+        for a in service["Apps"])
+    return (f'<?xml version="1.0" encoding="utf-8"?><ResourceCollection SchemaVersion="2.1" xmlns="{TSWF}">'
+            f'<Publisher Name="{service["Publisher"]}"><Resources>{resources}</Resources></Publisher></ResourceCollection>')
+
+
+def rdp_file(service, app):
+    return "\r\n".join([
+        "full address:s:" + service["FullAddress"],
+        "alternate full address:s:" + service["FullAddress"],
+        "gatewayhostname:s:" + service["Gateway"],
+        "workspace id:s:" + service["WorkspaceId"],
+        "remoteapplicationmode:i:1",
+        "remoteapplicationprogram:s:||" + app["ID"],
+        "remoteapplicationname:s:" + app["Title"],
+        "redirectprinters:i:1",
+        "prompt for credentials on client:i:1",
+        "promptcredentialonce:i:1", ""])
 
 
 def find_user(name):
@@ -84,12 +122,36 @@ class Handler(BaseHTTPRequestHandler):
         parts = [unquote(p) for p in url.path.split("/") if p]
         if self.host == "api.ipify.org":
             return self.send(200, self.client_address[0], "text/plain")
+        if self.host in data().get("rdweb", {}) and parts[:1] == ["RDWeb"]:
+            return self.rdweb(data()["rdweb"][self.host], parts)
         if len(parts) >= 3 and parts[1] == "ServiceBroker":
             return getattr(self, method + "_" + parts[2], self.not_found)(parts[3:])
         if len(parts) == 3 and parts[1:] == ["Telemetry", "CWClient"] and method == "POST":
             record("telemetry.jsonl", json.loads(self.body() or b"{}"))
             return self.send(200, "true")
         self.not_found(parts)
+
+    def rdweb(self, service, parts):
+        """RD Web Access: the first request to the feed gets a forms cookie value; with that
+        cookie, the feed, the apps' icons and their .rdp files are served."""
+        cookie = dict(c.strip().split("=", 1) for c in (self.headers.get("Cookie") or "").split(";") if "=" in c).get(".ASPXAUTH")
+        with lock:
+            known = cookie in state["cookies"]
+        if parts[1:] == ["Feed", "webfeed.aspx"] and not known:
+            token = "".join(random.choice("0123456789ABCDEF") for _ in range(64))
+            with lock:
+                state["cookies"].add(token)
+            return self.send(200, token, "text/plain")
+        if not known:
+            return self.send(401, "Unauthorized", "text/plain")
+        if parts[1:] == ["Feed", "webfeed.aspx"]:
+            return self.send(200, feed(service), "application/x-msts-radc+xml; charset=utf-8")
+        app = next((a for a in service["Apps"] if parts[-1] in (a["ID"] + ".ico", a["ID"] + ".rdp")), None)
+        if app is None:
+            return self.not_found(parts)
+        if parts[-1].endswith(".ico"):
+            return self.send(200, blank_icon(), "image/x-icon")
+        self.send(200, rdp_file(service, app), "application/x-rdp")
 
     def not_found(self, _):
         self.send(404, {"Message": "Not found."})
