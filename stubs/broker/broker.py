@@ -188,6 +188,39 @@ class Handler(BaseHTTPRequestHandler):
             return self.error(404, "Username not found.")
         self.send(200, "true" if user.get("ServicesOnline") else "false")
 
+    def POST_SendForgottenPasswordCode(self, rest):
+        """Makes a six-character code and sends it as mail or SMS: here, a line in the outbox."""
+        name, user = find_user(rest[0] if rest else "")
+        if user is None:
+            return self.error(400, "Username not found.")
+        by_mail = self.query.get("SendAsEmail", "").lower() == "true"
+        to = user.get("UserEmail") if by_mail else user.get("UserPhone")
+        if not to:
+            return self.error(400, "There is no email address configured for this user account." if by_mail
+                              else "There is no phone number configured for this user account.")
+        code = "".join(random.choice(string.ascii_uppercase + string.digits) for _ in range(6))
+        with lock:
+            state["codes"][name] = code
+        record("outbox.jsonl", {"username": name, "via": "Email" if by_mail else "SMS", "to": to, "code": code})
+        self.send(200, "true")
+
+    def PUT_ResetForgottenPasswordByCode(self, _):
+        request = json.loads(self.body() or b"{}")
+        name, user = find_user(request.get("userName"))
+        if user is None:
+            return self.error(400, "Username not found.")
+        with lock:
+            valid = request.get("code") and state["codes"].get(name) == request.get("code")
+        if not valid:
+            return self.error(400, "The specified password reset code is not valid.")
+        if len(request.get("newPassword") or "") < user.get("PasswordMinLength", 6):
+            return self.error(400, "The password does not meet the password policy requirements.")
+        with lock:
+            del state["codes"][name]
+            state["passwords"][name] = request["newPassword"]
+            state["unlocked"].add(name)
+        self.send(200, "true")
+
     def log_message(self, fmt, *args):
         sys.stderr.write("%s %s\n" % (self.host if hasattr(self, "host") else "-", fmt % args))
 
