@@ -8,10 +8,10 @@ set -e
 cd "$(dirname "$0")/.."
 RUN=stubs/run
 mkdir -p "$RUN"
-if [ -f "$RUN/broker.pid" ]; then
-    kill "$(cat "$RUN/broker.pid")" 2> /dev/null || true
-    rm -f "$RUN/broker.pid"
-fi
+for pid in "$RUN"/*.pid; do
+    [ -f "$pid" ] && kill "$(cat "$pid")" 2> /dev/null || true
+    rm -f "$pid"
+done
 [ "${1:-}" = stop ] && exit 0
 
 mono stubs/Installer/bin/Debug/net48/Installer.exe 001_CloudWorkspaceClient/bin/Debug/net48
@@ -49,7 +49,11 @@ echo "127.0.0.1 $(echo $HOSTS) # cloud-workspace-standin" >> /etc/hosts
 
 python3 stubs/broker/broker.py "$RUN" 2>> "$RUN/broker.log" &
 echo $! > "$RUN/broker.pid"
-for _ in $(seq 50); do
-    (exec 3<> /dev/tcp/127.0.0.1/443) 2> /dev/null && break
-    sleep 0.2
+python3 stubs/smtp/smtp.py "$RUN" 2>> "$RUN/smtp.log" &
+echo $! > "$RUN/smtp.pid"
+for port in 443 2525; do
+    for _ in $(seq 50); do
+        (exec 3<> "/dev/tcp/127.0.0.1/$port") 2> /dev/null && break
+        sleep 0.2
+    done
 done

@@ -5,7 +5,7 @@ users.json, re-read on every request so a tester's edits take effect at once. Wh
 changes (started services, reset passwords) is kept in memory; what the real service would
 send or keep (reset codes, telemetry) is written to files in stubs/run.
 Usage: broker.py <run folder>   (stubs/setup.sh starts it)"""
-import base64, json, os, random, ssl, string, struct, sys, threading, time
+import base64, io, json, os, random, ssl, string, struct, sys, threading, time, zipfile
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import urlparse, parse_qs, unquote
 
@@ -89,6 +89,17 @@ def details(name, user, password):
     return answer
 
 
+def rd_client_zip():
+    """The RD client download: a zip holding a placeholder msrdcw.exe that records its start."""
+    entry = zipfile.ZipInfo("msrdcw.exe")
+    entry.external_attr = 0o100755 << 16
+    buffer = io.BytesIO()
+    with zipfile.ZipFile(buffer, "w") as z:
+        z.writestr(entry, '#!/bin/sh\n# placeholder for the Remote Desktop client\n'
+                          'echo "$(date +%%T) msrdcw.exe $*" >> "%s/msrdcw.log"\n' % RUN)
+    return buffer.getvalue()
+
+
 def record(file_name, entry):
     with lock, open(os.path.join(RUN, file_name), "a") as f:
         f.write(json.dumps(entry) + "\n")
@@ -122,6 +133,8 @@ class Handler(BaseHTTPRequestHandler):
         parts = [unquote(p) for p in url.path.split("/") if p]
         if self.host == "api.ipify.org":
             return self.send(200, self.client_address[0], "text/plain")
+        if self.host == "downloads.example" and parts == ["v5", "res", "msrd.zip"]:
+            return self.send(200, rd_client_zip(), "application/zip")
         if self.host in data().get("rdweb", {}) and parts[:1] == ["RDWeb"]:
             return self.rdweb(data()["rdweb"][self.host], parts)
         if len(parts) >= 3 and parts[1] == "ServiceBroker":
