@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Sets up the stand-ins on this machine after a build and starts them (run as root, from
-# anywhere): installs the client through the installer stand-in; makes a local CA that Mono
+# anywhere): installs the client through the installer stand-in; builds the update the version
+# server offers; makes a local CA that Mono
 # trusts, with a certificate for every host name the code fixes or the broker's data names;
 # maps those names to 127.0.0.1; starts the broker stand-in on port 443.
 # `bash stubs/setup.sh stop` stops what it started.
@@ -14,7 +15,11 @@ for pid in "$RUN"/*.pid; do
 done
 [ "${1:-}" = stop ] && exit 0
 
-mono stubs/Installer/bin/Debug/net48/Installer.exe 001_CloudWorkspaceClient/bin/Debug/net48
+MONO_IOMAP=all mono stubs/Installer/bin/Debug/net48/Installer.exe 001_CloudWorkspaceClient/bin/Debug/net48
+ln -sf "$PWD/stubs/bin/ie4uinit.exe" "$(sed -n 's/^UpdaterParentPath=//p' stubs/Installer/install.ini)/ie4uinit.exe"
+# The update the version server offers: the same client, built as version 2.0.0
+dotnet build 001_CloudWorkspaceClient/CloudWorkspaceClient.csproj -nologo -v q -p:Version=2.0.0 \
+    -p:IntermediateOutputPath=obj/update/ -o "$RUN/update" > /dev/null
 
 HOSTS="api.broker.example legacy-api.broker.example dev-api.broker.example api.desktop-portal.example
  api.updates.example failover.updates.example downloads.example api.ipify.org

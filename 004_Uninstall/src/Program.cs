@@ -292,7 +292,7 @@ namespace Uninstall
                 // process and can keep running after the exit below.
                 Process.Start(new ProcessStartInfo()
                 {
-                    Arguments = "start /b \"\" cmd /c RMDIR \"" + autoUpdatePath + "\" /s /q &exit /b\\",
+                    Arguments = "start /b \"\" cmd /c RMDIR \"" + autoUpdatePath + "\" /s /q &exit /b",
                     WindowStyle = ProcessWindowStyle.Hidden,
                     CreateNoWindow = true,
                     FileName = "cmd.exe"

@@ -1,6 +1,8 @@
 // Stand-in for the setup program: writes the registry values the client reads (from
 // install.ini, which a tester can edit), copies the built client to ClientParentPath, puts a
-// placeholder icon.ico beside it and creates the updater folder.
+// placeholder icon.ico beside it, creates the updater and local data folders, the uninstall
+// entry, and placeholder shortcuts where the client and the uninstaller look for them (paths
+// built as they build them: run it with MONO_IOMAP=all).
 // Usage: Installer.exe <client build folder> [data file]
 using System;
 using System.IO;
@@ -41,6 +43,22 @@ namespace Installer
                 File.Copy(file, Path.Combine(clientFolder, Path.GetFileName(file)), true);
             File.Copy(Path.Combine(here, "icon.ico"), Path.Combine(clientFolder, "icon.ico"), true);
             Directory.CreateDirectory((string)baseKey.GetValue("UpdaterParentPath"));
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Cloud Workspace");
+            hklm.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\Cloud Workspace Client").SetValue("DisplayName", "Cloud Workspace Client");
+
+            var clientName = (string)baseKey.GetValue("ClientName");
+            var shortcuts = new[]
+            {
+                clientFolder + @"\" + clientName + ".lnk",
+                Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu) + @"\" + clientName + @"\" + clientName + ".lnk",
+                Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory) + @"\" + clientName + ".lnk",
+                Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Microsoft\Internet Explorer\Quick Launch\User Pinned\TaskBar\" + clientName + ".lnk"
+            };
+            foreach (var shortcut in shortcuts)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(shortcut.Replace('\\', Path.DirectorySeparatorChar)));
+                File.WriteAllText(shortcut, "placeholder shortcut to " + baseKey.GetValue("ClientPath"));
+            }
 
             Console.WriteLine("Installed to " + clientFolder);
         }

@@ -133,6 +133,8 @@ class Handler(BaseHTTPRequestHandler):
         parts = [unquote(p) for p in url.path.split("/") if p]
         if self.host == "api.ipify.org":
             return self.send(200, self.client_address[0], "text/plain")
+        if self.host in ("api.updates.example", "failover.updates.example") and parts[:1] == ["v5"]:
+            return self.updates(parts[1:])
         if self.host == "downloads.example" and parts == ["v5", "res", "msrd.zip"]:
             return self.send(200, rd_client_zip(), "application/zip")
         if self.host in data().get("rdweb", {}) and parts[:1] == ["RDWeb"]:
@@ -142,6 +144,17 @@ class Handler(BaseHTTPRequestHandler):
         if len(parts) == 3 and parts[1:] == ["Telemetry", "CWClient"] and method == "POST":
             record("telemetry.jsonl", json.loads(self.body() or b"{}"))
             return self.send(200, "true")
+        self.not_found(parts)
+
+    def updates(self, parts):
+        """The version server: VersionInfo per SKU, and the update files it names."""
+        with open(os.path.join(HERE, "updates.json")) as f:
+            updates = json.load(f)
+        if len(parts) == 2 and parts[0] == "version" and parts[1] in updates["versions"]:
+            return self.send(200, dict(updates["versions"][parts[1]], SKU=parts[1]))
+        if len(parts) == 2 and parts[0] == "files" and parts[1] in updates["files"]:
+            with open(os.path.join(RUN, updates["files"][parts[1]]), "rb") as f:
+                return self.send(200, f.read(), "application/octet-stream")
         self.not_found(parts)
 
     def rdweb(self, service, parts):

@@ -1,0 +1,81 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using Cloud_Workspace_Setup;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace Cloud_Workspace_Client.Tests
+{
+    /// <summary>
+    /// The update check at start (against the version server stand-in) and the uninstaller, on
+    /// the install that stubs/setup.sh lays out.
+    /// </summary>
+    public class InstallTests
+    {
+        static string Repo()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "run")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+
+        static int Run(string program, string arguments = "")
+        {
+            var start = new ProcessStartInfo("mono", $"\"{program}\" {arguments}") { UseShellExecute = false, RedirectStandardOutput = true };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["PATH"] = Path.Combine(Repo(), "stubs", "bin") + ":" + Environment.GetEnvironmentVariable("PATH");
+            using (var process = Process.Start(start))
+            {
+                process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        [Fact]
+        public void UpdateCheckRecordsItsTimeAndGoesOnWhenNothingNewerIsOffered()
+        {
+            // A newer version would make Update.Run download it and end this process.
+            var offered = JsonConvert.DeserializeObject<Update.VersionInfo>(new WebClient().DownloadString("https://api.updates.example/v5/version/cwc-win"));
+            Assert.False(Version.Parse(offered.Version) > Version.Parse(Library.AssemblyVersion));
+            var before = DateTime.Now.AddSeconds(-1);
+
+            Assert.False(Update.Run(-1));
+
+            var checkedAt = DateTime.Parse((string)SharedLibrary.BaseKey.GetValue("LastUpdateCheck"));
+            Assert.InRange(checkedAt, before, DateTime.Now);
+        }
+
+        [Fact]
+        public void UninstallerRemovesTheInstall()
+        {
+            var repo = Repo();
+            var client = (string)SharedLibrary.BaseKey.GetValue("ClientParentPath");
+            var updater = (string)SharedLibrary.BaseKey.GetValue("UpdaterParentPath");
+            var taskbar = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/Microsoft/Internet Explorer/Quick Launch/User Pinned/TaskBar/Cloud Workspace Client.lnk";
+            Assert.True(Directory.Exists(client) && Directory.Exists(updater) && File.Exists(taskbar));
+            try
+            {
+                Assert.Equal(0, Run(Path.Combine(repo, "004_Uninstall/bin/Debug/net48/Uninstall.exe")));
+
+                Assert.False(Directory.Exists(client));
+                Assert.False(Directory.Exists(updater));
+                Assert.False(File.Exists(taskbar));
+                Assert.False(Directory.Exists(SharedLibrary.LocalRepository.Replace('\\', '/')));
+                Assert.Contains(File.ReadLines(Path.Combine(repo, "stubs/run/cmd.log")), l => l.Contains("[RMDIR] [" + updater + "]"));
+                var registry = "/etc/mono/registry/LocalMachine/software/";
+                Assert.False(Directory.Exists(registry + "telbedor/cloud workspace client"));
+                Assert.False(Directory.Exists(registry + "microsoft/windows/currentversion/uninstall/cloud workspace client"));
+            }
+            finally
+            {
+                Run(Path.Combine(repo, "stubs/Installer/bin/Debug/net48/Installer.exe"), "\"" + Path.Combine(repo, "001_CloudWorkspaceClient/bin/Debug/net48") + "\"");
+            }
+        }
+    }
+}
