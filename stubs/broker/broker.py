@@ -90,13 +90,10 @@ def details(name, user, password):
 
 
 def rd_client_zip():
-    """The RD client download: a zip holding a placeholder msrdcw.exe that records its start."""
-    entry = zipfile.ZipInfo("msrdcw.exe")
-    entry.external_attr = 0o100755 << 16
+    """The RD client download: a zip holding the placeholder msrdcw.exe (stubs/msrdcw)."""
     buffer = io.BytesIO()
     with zipfile.ZipFile(buffer, "w") as z:
-        z.writestr(entry, '#!/bin/sh\n# placeholder for the Remote Desktop client\n'
-                          'echo "$(date +%%T) msrdcw.exe $*" >> "%s/msrdcw.log"\n' % RUN)
+        z.write(os.path.join(HERE, "..", "msrdcw", "bin", "Debug", "net48", "msrdcw.exe"), "msrdcw.exe")
     return buffer.getvalue()
 
 
