@@ -26,16 +26,6 @@ namespace CredentialManagement
             return true;
         }
 
-        public bool Load()
-        {
-            if (!Exists())
-                return false;
-            var lines = File.ReadAllLines(FilePath);
-            Username = lines[0];
-            Password = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(lines[1]), null, DataProtectionScope.CurrentUser));
-            return true;
-        }
-
         public bool Exists() => File.Exists(FilePath);
 
         public bool Delete()

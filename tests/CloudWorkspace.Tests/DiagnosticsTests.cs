@@ -15,14 +15,6 @@ namespace Cloud_Workspace_Client.Tests
     /// </summary>
     public class DiagnosticsTests
     {
-        static string RunFolder()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "run")))
-                dir = dir.Parent;
-            return Path.Combine(dir.FullName, "stubs", "run");
-        }
-
         static object Call(object target, string method, params object[] args) =>
             target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
 
@@ -66,7 +58,7 @@ namespace Cloud_Workspace_Client.Tests
             Assert.True((bool)domain.GetData("sent"));
             AppDomain.Unload(domain);
 
-            var mail = Directory.GetFiles(Path.Combine(RunFolder(), "mail")).Select(File.ReadAllText).Single(m => m.Contains(subject));
+            var mail = Directory.GetFiles(Path.Combine(StandIns.RunFolder, "mail")).Select(File.ReadAllText).Single(m => m.Contains(subject));
             Assert.Contains("X-Envelope-To: <ops@example.test>", mail);
             Assert.Contains("network-report.txt", mail);
             Assert.Contains(Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("latency 12ms")), mail);

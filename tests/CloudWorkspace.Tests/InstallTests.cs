@@ -16,19 +16,11 @@ namespace Cloud_Workspace_Client.Tests
     /// </summary>
     public class InstallTests
     {
-        static string Repo()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "run")))
-                dir = dir.Parent;
-            return dir.FullName;
-        }
-
         static int Run(string program, string arguments = "")
         {
             var start = new ProcessStartInfo("mono", $"\"{program}\" {arguments}") { UseShellExecute = false, RedirectStandardOutput = true };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            start.EnvironmentVariables["PATH"] = Path.Combine(Repo(), "stubs", "bin") + ":" + Environment.GetEnvironmentVariable("PATH");
+            start.EnvironmentVariables["PATH"] = Path.Combine(StandIns.Repo, "stubs", "bin") + ":" + Environment.GetEnvironmentVariable("PATH");
             using (var process = Process.Start(start))
             {
                 process.StandardOutput.ReadToEnd();
@@ -54,7 +46,7 @@ namespace Cloud_Workspace_Client.Tests
         [Fact]
         public void UninstallerRemovesTheInstall()
         {
-            var repo = Repo();
+            var repo = StandIns.Repo;
             var client = (string)SharedLibrary.BaseKey.GetValue("ClientParentPath");
             var updater = (string)SharedLibrary.BaseKey.GetValue("UpdaterParentPath");
             var taskbar = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/Microsoft/Internet Explorer/Quick Launch/User Pinned/TaskBar/Cloud Workspace Client.lnk";

@@ -13,13 +13,7 @@ namespace Cloud_Workspace_Client.Tests
     /// </summary>
     public class PasswordResetTests
     {
-        static string Outbox()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "run")))
-                dir = dir.Parent;
-            return Path.Combine(dir.FullName, "stubs", "run", "outbox.jsonl");
-        }
+        static string Outbox() => Path.Combine(StandIns.RunFolder, "outbox.jsonl");
 
         [Fact]
         public void CodeSentBySmsResetsThePassword()
