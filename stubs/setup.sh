@@ -1,9 +1,9 @@
 #!/usr/bin/env bash
 # Sets up the stand-ins on this machine after a build and starts them (run as root, from
 # anywhere): installs the client through the installer stand-in; builds the update the version
-# server offers; makes a local CA that Mono
-# trusts, with a certificate for every host name the code fixes or the broker's data names;
-# maps those names to 127.0.0.1; starts the broker stand-in on port 443.
+# server offers; makes a local CA that Mono trusts, with a certificate for every host name the
+# code fixes or the broker's data names; maps those names to 127.0.0.1; starts the broker
+# stand-in (HTTPS, port 443) and the SMTP stand-in (port 2525).
 # `bash stubs/setup.sh stop` stops what it started.
 set -e
 cd "$(dirname "$0")/.."
