@@ -10,7 +10,7 @@ namespace CredentialManagement
 {
     public class Credential
     {
-        public static string StorePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CredentialManagement");
+        static readonly string StorePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CredentialManagement");
 
         public string Target { get; set; }
         public string Username { get; set; }

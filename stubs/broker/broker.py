@@ -75,7 +75,7 @@ def find_user(name):
     return name, user
 
 
-def details(name, user, password):
+def details(user, password):
     answer = {k: v for k, v in user.items() if k not in OWN_FIELDS}
     answer["InvalidPassword"] = password != user["Password"]
     cert = user.get("RDPCertificate")
@@ -134,8 +134,9 @@ class Handler(BaseHTTPRequestHandler):
             return self.updates(parts[1:])
         if self.host == "downloads.example" and parts == ["v5", "res", "msrd.zip"]:
             return self.send(200, rd_client_zip(), "application/zip")
-        if self.host in data().get("rdweb", {}) and parts[:1] == ["RDWeb"]:
-            return self.rdweb(data()["rdweb"][self.host], parts)
+        rdweb = data().get("rdweb", {}).get(self.host)
+        if rdweb and parts[:1] == ["RDWeb"]:
+            return self.rdweb(rdweb, parts)
         if len(parts) >= 3 and parts[1] == "ServiceBroker":
             return getattr(self, method + "_" + parts[2], self.not_found)(parts[3:])
         if len(parts) == 3 and parts[1:] == ["Telemetry", "CWClient"] and method == "POST":
@@ -195,7 +196,7 @@ class Handler(BaseHTTPRequestHandler):
         if user.get("BrokerFails"):
             self.close_connection = True
             return
-        self.send(200, details(name, user, self.query.get("Password", "")))
+        self.send(200, details(user, self.query.get("Password", "")))
 
     def PUT_WakeOnDemand(self, _):
         name, user = find_user(self.query.get("Username"))
