@@ -58,8 +58,9 @@ namespace Uninstall
 
 
 
-            string comStartPathClient = comStartPath + "\\" + ClientName;
-            string startPathClient = startPath + "\\" + ClientName;
+            // Without a ClientName these stay empty too, so the whole start menus are never deleted.
+            string comStartPathClient = ClientName == "" ? "" : comStartPath + "\\" + ClientName;
+            string startPathClient = ClientName == "" ? "" : startPath + "\\" + ClientName;
 
             string deskLnkClient = comDesktopPath + "\\" + ClientName + ".lnk";
             string deskLnkClient2 = deskPath + "\\" + ClientName + ".lnk";
@@ -260,7 +261,7 @@ namespace Uninstall
             try
             {
                 // Non-recursive, so this only succeeds if the folder still exists and is empty.
-                Directory.Delete(comStartPath + "\\" + ClientName);
+                Directory.Delete(comStartPathClient);
                 Console.WriteLine("Removed " + comStartPath);
             }
             catch { }
@@ -292,7 +293,7 @@ namespace Uninstall
                 // process and can keep running after the exit below.
                 Process.Start(new ProcessStartInfo()
                 {
-                    Arguments = "start /b \"\" cmd /c RMDIR \"" + autoUpdatePath + "\" /s /q &exit /b",
+                    Arguments = "/c start /b \"\" cmd /c RMDIR \"" + autoUpdatePath + "\" /s /q &exit /b",
                     WindowStyle = ProcessWindowStyle.Hidden,
                     CreateNoWindow = true,
                     FileName = "cmd.exe"

@@ -59,7 +59,7 @@ namespace Cloud_Workspace_Client.Tests
                 Assert.False(Directory.Exists(updater));
                 Assert.False(File.Exists(taskbar));
                 Assert.False(Directory.Exists(SharedLibrary.LocalRepository.Replace('\\', '/')));
-                Assert.Contains(File.ReadLines(Path.Combine(repo, "stubs/run/cmd.log")), l => l.Contains("[RMDIR] [" + updater + "]"));
+                Assert.Contains(File.ReadLines(Path.Combine(repo, "stubs/run/cmd.log")), l => l.Contains("cmd.exe [/c] [start] [/b]") && l.Contains("[RMDIR] [" + updater + "]"));
                 var registry = "/etc/mono/registry/LocalMachine/software/";
                 Assert.False(Directory.Exists(registry + "telbedor/cloud workspace client"));
                 Assert.False(Directory.Exists(registry + "microsoft/windows/currentversion/uninstall/cloud workspace client"));
