@@ -80,12 +80,12 @@ namespace Updater
             public static string UpdaterParentPath = (string)_GetRegistryEntry(BaseKey, "UpdaterParentPath");
             public static string UpdaterPath = (string)_GetRegistryEntry(BaseKey, "UpdaterPath");
             public static string UpdaterVersion = (string)_GetRegistryEntry(BaseKey, "UpdaterVersion");
-            public static int[] Brand_PrimaryColor = Array.ConvertAll<string, int>(((string)_GetRegistryEntry(BrandKey, "PrimaryColor")).Split(','), delegate (string x) { return int.Parse(x); });
-            public static int[] Brand_SecondaryColor = Array.ConvertAll<string, int>(((string)_GetRegistryEntry(BrandKey, "SecondaryColor")).Split(','), delegate (string x) { return int.Parse(x); });
+            public static int[] Brand_PrimaryColor = Array.ConvertAll<string, int>(((string)_GetRegistryEntry(BrandKey, "PrimaryColor") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries), delegate (string x) { return int.Parse(x); });
+            public static int[] Brand_SecondaryColor = Array.ConvertAll<string, int>(((string)_GetRegistryEntry(BrandKey, "SecondaryColor") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries), delegate (string x) { return int.Parse(x); });
             public static string Brand_ClientCode = (string)_GetRegistryEntry(BrandKey, "ClientCode");
             public static string Brand_HTML5 = (string)_GetRegistryEntry(BrandKey, "HTML5");
             public static string Brand_PartnerCode = (string)_GetRegistryEntry(BrandKey, "PartnerCode");
-            public static bool Brand_AllowStoredCredentials = bool.Parse((string)_GetRegistryEntry(BrandKey, "SaveCredentials"));
+            public static bool Brand_AllowStoredCredentials = bool.Parse((string)_GetRegistryEntry(BrandKey, "SaveCredentials") ?? "True");
             public static string Brand_SupportEmail = (string)_GetRegistryEntry(BrandKey, "SupportEmail");
             public static string Brand_SupportPhone = (string)_GetRegistryEntry(BrandKey, "SupportPhone");
             public static string CustomIconPath = UpdaterParentPath + @"\icon.ico";

@@ -97,6 +97,8 @@ namespace Cloud_Workspace_Client.Tests
             {
                 using (var w = new StreamWriter(archive.CreateEntry("app.txt").Open())) w.Write("new");
                 using (var w = new StreamWriter(archive.CreateEntry("../escaped.txt").Open())) w.Write("evil");
+                archive.CreateEntry("docs/");
+                using (var w = new StreamWriter(archive.CreateEntry("lib/x64/app.dll").Open())) w.Write("lib");
             }
             var folder = Path.Combine(root, "dest");
             Directory.CreateDirectory(folder);
@@ -104,6 +106,8 @@ namespace Cloud_Workspace_Client.Tests
             Assert.True(SharedLibrary.Unzip(zip, folder).Successful);
             Assert.Equal("new", File.ReadAllText(Path.Combine(folder, "app.txt")));
             Assert.False(File.Exists(Path.Combine(root, "escaped.txt")));
+            Assert.True(Directory.Exists(Path.Combine(folder, "docs")));
+            Assert.Equal("lib", File.ReadAllText(Path.Combine(folder, "lib", "x64", "app.dll")));
 
             File.WriteAllText(Path.Combine(folder, "app.txt"), "old");
             Assert.False(SharedLibrary.Unzip(zip, folder).Successful);

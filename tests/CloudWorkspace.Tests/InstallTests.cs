@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Cloud_Workspace_Setup;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -41,6 +43,38 @@ namespace Cloud_Workspace_Client.Tests
 
             var checkedAt = DateTime.Parse((string)SharedLibrary.BaseKey.GetValue("LastUpdateCheck"));
             Assert.InRange(checkedAt, before, DateTime.Now);
+        }
+
+        [Fact]
+        public void SetupInstallWaitsOutAChattyInstallerAndReportsItsExitCode()
+        {
+            var chatty = "-c \"head -c 1000000 /dev/zero | tr '\\0' x; head -c 1000000 /dev/zero | tr '\\0' y >&2; exit {0}\"";
+
+            var failed = Task.Run(() => SharedLibrary.Install("sh", string.Format(chatty, 3), false));
+            Assert.True(failed.Wait(TimeSpan.FromSeconds(60)));
+            Assert.False(failed.Result.Successful);
+            Assert.True(SharedLibrary.Install("sh", string.Format(chatty, 0), false).Successful);
+        }
+
+        [Fact]
+        public void UpdaterReadsTheRegistryWithoutBrandColoursOrSaveCredentials()
+        {
+            var saved = new[] { "PrimaryColor", "SecondaryColor", "SaveCredentials" }.ToDictionary(n => n, n => SharedLibrary.BrandKey.GetValue(n));
+            try
+            {
+                foreach (var name in saved.Keys) SharedLibrary.BrandKey.DeleteValue(name, false);
+
+                var registryData = Type.GetType("Updater.Library+RegistryData, Updater", true);
+                RuntimeHelpers.RunClassConstructor(registryData.TypeHandle);
+
+                Assert.True((bool)registryData.GetField("Brand_AllowStoredCredentials").GetValue(null));
+                Assert.Empty((int[])registryData.GetField("Brand_PrimaryColor").GetValue(null));
+                Assert.Equal(SharedLibrary.BaseKey.GetValue("ClientName"), registryData.GetField("ClientName").GetValue(null));
+            }
+            finally
+            {
+                foreach (var value in saved.Where(v => v.Value != null)) SharedLibrary.BrandKey.SetValue(value.Key, value.Value);
+            }
         }
 
         [Fact]

@@ -292,7 +292,9 @@ namespace Cloud_Workspace_Setup
 
                         if (entryDestinationPath.StartsWith(Destination, StringComparison.OrdinalIgnoreCase))
                         {
-                            entry.ExtractToFile(entryDestinationPath, Overwrite);
+                            // Folders are made as needed; a folder's own entry has no file to extract.
+                            Directory.CreateDirectory(Path.GetDirectoryName(entryDestinationPath));
+                            if (entry.Name != "") entry.ExtractToFile(entryDestinationPath, Overwrite);
                         }
                     }
                 }
@@ -343,23 +345,28 @@ namespace Cloud_Workspace_Setup
             //Start a new process and capture the output
             try
             {
-                Process Proc = new Process();
-                if (AsAdmin)
+                using (Process Proc = new Process())
                 {
-                    Proc.StartInfo = PSI_Admin;
+                    if (AsAdmin)
+                    {
+                        Proc.StartInfo = PSI_Admin;
+                    }
+                    else
+                    {
+                        Proc.StartInfo = PSI_User;
+                    }
+                    Proc.StartInfo.FileName = FileName;
+                    Proc.StartInfo.Arguments = Arguments;
+                    Proc.Start();
+                    // The redirected output is drained, so a full pipe can't stall the installer.
+                    Proc.BeginOutputReadLine();
+                    Proc.BeginErrorReadLine();
+                    Proc.WaitForExit();
+                    return new Results
+                    {
+                        Successful = Proc.ExitCode == 0
+                    };
                 }
-                else
-                {
-                    Proc.StartInfo = PSI_User;
-                }
-                Proc.StartInfo.FileName = FileName;
-                Proc.StartInfo.Arguments = Arguments;
-                Proc.Start();
-                Proc.WaitForExit();
-                return new Results
-                {
-                    Successful = true
-                };
             }
             catch (Exception ex) // an exception was encountered, so use our error handling
             {
