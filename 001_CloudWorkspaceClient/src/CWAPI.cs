@@ -149,13 +149,14 @@ namespace Cloud_Workspace_Client
             {
                 var Address = new Uri(_BaseAddress, "/" + APIVersion + "/ServiceBroker/Detailed" +
                       "?Username=" + HttpUtility.UrlEncode(Username) +
-                      "&Password=" + HttpUtility.UrlEncode(Password) +
                       "&IncludeRemoteApplications=true");
 
                 var Request = (HttpWebRequest)WebRequest.Create(Address);
                 Request.Method = "GET";
                 Request.ContentType = "application/json";
                 Request.Headers.Add("AuthorizationKey", _BrokerKey);
+                // The password goes in a header, not the address, which proxies and server logs record.
+                Request.Headers.Add("Password", HttpUtility.UrlEncode(Password));
                 Request.Timeout = 30000;
 
                 var Response = await Request.GetResponseAsync();
@@ -188,6 +189,12 @@ namespace Cloud_Workspace_Client
                             Info.APIErrorInfo = "Your username will include name and company. Example: jane@company";
                             Info.APIErrorEx = WebEx.ToString();
                             Info.APIErrorNumber = 1;
+                            break;
+                        default:
+                            Info.APIErrorMsg = "Failed to Connect (569)";
+                            Info.APIErrorInfo = "Please try again. If the issue continues, please contact your Support Team (Error 569).";
+                            Info.APIErrorEx = WebEx.ToString();
+                            Info.APIErrorNumber = 569;
                             break;
                     }
                 }
@@ -247,9 +254,11 @@ namespace Cloud_Workspace_Client
                 {
                     Results.Successful = false;
                     Results.StatusDescription = Response.StatusDescription;
+                    Response.Close();
                     if (Library.RegistryData.LogLevel > 1) Log.Add(JsonConvert.SerializeObject(Results));
                     return Results;
                 }
+                Response.Close();
 
                 // API will return TRUE when everything is started.
                 var ServicesAvailable = false;
@@ -479,6 +488,7 @@ namespace Cloud_Workspace_Client
             // Setup our Request and Credential Cache
             var Credentials = new NetworkCredential(Username, Password);
             var Request = (HttpWebRequest)WebRequest.Create(ConnectionUrl);
+            Request.CookieContainer = new CookieContainer();
             var CredCache = new CredentialCache();
             CredCache.Add(new Uri(ConnectionUrl), "Negotiate", Credentials);
             Request.Credentials = CredCache;
@@ -490,11 +500,12 @@ namespace Cloud_Workspace_Client
             var Response = (HttpWebResponse)Request.GetResponse();
             Request.ServicePoint.CloseConnectionGroup(Request.ConnectionGroupName);
 
+            // The feed sets the forms authentication cookie; its value is what later requests carry.
             using (var Stream = new StreamReader(Response.GetResponseStream()))
             {
-                var X = Stream.ReadToEnd();
+                Stream.ReadToEnd();
                 Stream.Close();
-                return X;
+                return Request.CookieContainer.GetCookies(Request.RequestUri)[FormsCookieName].Value;
             }
         }
 

@@ -7,7 +7,7 @@ send or keep (reset codes, telemetry) is written to files in stubs/run.
 Usage: broker.py <run folder>   (stubs/setup.sh starts it)"""
 import base64, io, json, os, random, ssl, string, struct, sys, threading, time, zipfile
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
-from urllib.parse import urlparse, parse_qs, unquote
+from urllib.parse import urlparse, parse_qs, unquote, unquote_plus
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 RUN = os.path.abspath(sys.argv[1])
@@ -105,10 +105,12 @@ def record(file_name, entry):
 class Handler(BaseHTTPRequestHandler):
     protocol_version = "HTTP/1.1"
 
-    def send(self, status, body, content_type="application/json"):
+    def send(self, status, body, content_type="application/json", headers=()):
         if not isinstance(body, bytes):
             body = (body if isinstance(body, str) else json.dumps(body)).encode()
         self.send_response(status)
+        for name, value in headers:
+            self.send_header(name, value)
         self.send_header("Content-Type", content_type)
         self.send_header("Content-Length", str(len(body)))
         # Headers and body go out in one write, so the whole answer can be read before the
@@ -156,8 +158,8 @@ class Handler(BaseHTTPRequestHandler):
         self.not_found(parts)
 
     def rdweb(self, service, parts):
-        """RD Web Access: the first request to the feed gets a forms cookie value; with that
-        cookie, the feed, the apps' icons and their .rdp files are served."""
+        """RD Web Access: the first request to the feed sets a forms cookie; with that cookie,
+        the feed, the apps' icons and their .rdp files are served."""
         cookie = dict(c.strip().split("=", 1) for c in (self.headers.get("Cookie") or "").split(";") if "=" in c).get(".ASPXAUTH")
         with lock:
             known = cookie in state["cookies"]
@@ -165,7 +167,8 @@ class Handler(BaseHTTPRequestHandler):
             token = "".join(random.choice("0123456789ABCDEF") for _ in range(64))
             with lock:
                 state["cookies"].add(token)
-            return self.send(200, token, "text/plain")
+            return self.send(200, feed(service), "application/x-msts-radc+xml; charset=utf-8",
+                             [("Set-Cookie", f".ASPXAUTH={token}; path=/; HttpOnly")])
         if not known:
             return self.send(401, "Unauthorized", "text/plain")
         if parts[1:] == ["Feed", "webfeed.aspx"]:
@@ -193,10 +196,12 @@ class Handler(BaseHTTPRequestHandler):
         name, user = find_user(self.query.get("Username"))
         if user is None:
             return self.error(404, "Username not found.")
-        if user.get("BrokerFails"):
+        if user.get("BrokerFails") is True:
             self.close_connection = True
             return
-        self.send(200, details(user, self.query.get("Password", "")))
+        if user.get("BrokerFails"):
+            return self.error(user["BrokerFails"], "An error has occurred.")
+        self.send(200, details(user, unquote_plus(self.headers.get("Password", ""))))
 
     def PUT_WakeOnDemand(self, _):
         name, user = find_user(self.query.get("Username"))

@@ -44,6 +44,7 @@ namespace Cloud_Workspace_Client.Tests
         [Theory]
         [InlineData("nobody@acme", 1, "Username Not Found")]
         [InlineData("down@acme", 404, "Failed to Connect (404)")]
+        [InlineData("error@acme", 569, "Failed to Connect (569)")]
         public void BrokerErrorsBecomeTheirNumberAndMessage(string username, int number, string message)
         {
             var details = SignIn(username, "Secret1!");
