@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Security;
+using Newtonsoft.Json;
 
 namespace Cloud_Workspace_Client
 {
@@ -76,8 +77,9 @@ namespace Cloud_Workspace_Client
             ApplicationData copy = new ApplicationData();
 
             copy.Created = this.Created;
-            copy.DiscoveredHosts = this.DiscoveredHosts;
-            copy.Connections = this.Connections;
+            // The connections are copied, so removing their passwords leaves this object's own.
+            copy.DiscoveredHosts = new List<String>(this.DiscoveredHosts);
+            copy.Connections = JsonConvert.DeserializeObject<List<Connection>>(JsonConvert.SerializeObject(this.Connections));
 
             if (copy.Connections.Count > 0)
             {
@@ -87,7 +89,7 @@ namespace Cloud_Workspace_Client
                 copy.Connections.ForEach(x => x.Credentials = null);
             }
 
-            copy.LastLogin = this.LastLogin;
+            copy.LastLogin = JsonConvert.DeserializeObject<Connection>(JsonConvert.SerializeObject(this.LastLogin));
 
             // This check is needed because LastLogin may be null, and setting its password would
             // then throw.

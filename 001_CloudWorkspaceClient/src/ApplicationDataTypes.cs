@@ -149,19 +149,19 @@ namespace Cloud_Workspace_Client
             return Copy;
         }
         /// <summary>
-        /// Copies this set of user data into a new object that shares the original's lists and settings.
+        /// Copies this set of user data into a new object with its own lists, logins and settings.
         /// </summary>
         /// <returns>A UserData object</returns>
         public UserData SafeCopy()
         {
-            // The references are shared exactly as in Copy, so changes to the lists or settings
-            // through either object show in both.
+            // Unlike Copy, nothing is shared, so changes to the lists or settings through either
+            // object leave the other as it was.
             UserData Copy = new UserData();
             Copy.Created = this.Created;
-            Copy.DiscoveredHosts = this.DiscoveredHosts;
-            Copy.SavedLogins = this.SavedLogins;
-            Copy.LastLogin = this.LastLogin;
-            Copy.Preferences = this.Preferences;
+            Copy.DiscoveredHosts = new List<string>(this.DiscoveredHosts);
+            Copy.SavedLogins = JsonConvert.DeserializeObject<List<SavedLogin>>(JsonConvert.SerializeObject(this.SavedLogins));
+            Copy.LastLogin = JsonConvert.DeserializeObject<SavedLogin>(JsonConvert.SerializeObject(this.LastLogin));
+            Copy.Preferences = JsonConvert.DeserializeObject<Settings>(JsonConvert.SerializeObject(this.Preferences));
             return Copy;
         }
     }

@@ -106,16 +106,17 @@ namespace Cloud_Workspace_Client
                 SocketException Ex = x;
                 ActiveDiagnostic.SNTReport += $"DNS failed to resolve API hostname!\r\n{Ex.Message}\r\n";
                 lblNetResults.Text = "DNS failed to resolve api.desktop-portal.example!\r\n\r\nPlease check your network connection or contact your network administrator.\r\n";
-                return true;
+                return false;
             }
             ActiveDiagnostic.SNTReport += $"API address resolved successfully\r\n";
 
             // Attempt to reach API host on port 443
             IPEndPoint EP = new IPEndPoint(IP, 443);
-            using (Socket Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            using (Socket Sock = new Socket(EP.AddressFamily, SocketType.Stream, ProtocolType.Tcp))
             {
                 IAsyncResult CanConnect = Sock.BeginConnect(EP, null, null);
-                if (CanConnect.AsyncWaitHandle.WaitOne(1000, true))
+                // A refused connection also signals the wait handle, but leaves the socket unconnected.
+                if (CanConnect.AsyncWaitHandle.WaitOne(1000, true) && Sock.Connected)
                 {
                     Sock.EndConnect(CanConnect);
                     ActiveDiagnostic.SNTReport += $"API is reachable\r\n";
@@ -125,7 +126,7 @@ namespace Cloud_Workspace_Client
                     Sock.Close();
                     lblNetResults.Text = $"api.desktop-portal.example is unreachable!\r\n\r\nPlease check your network connection or contact your network administrator.\r\n";
                     ActiveDiagnostic.SNTReport += $"API host connection timed out!\r\n";
-                    return true;
+                    return false;
                 }
             }
 
@@ -136,7 +137,7 @@ namespace Cloud_Workspace_Client
             {
                 ActiveDiagnostic.SNTReport += $"Failed to validate username: {SNTUserData.APIErrorMsg}\r\n{SNTUserData.APIErrorInfo}\r\n{SNTUserData.APIErrorEx}\r\n";
                 lblNetResults.Text = SNTUserData.APIErrorMsg + "\r\n" + SNTUserData.APIErrorInfo;
-                return true;
+                return false;
             }
             ActiveDiagnostic.SNTReport += $"Username: {SNTUserData.Username}\r\nGateway: {SNTUserData.SecureGatewayAddress}\r\nTenant: {SNTUserData.ConnectionAddress}\r\n";
             lblNetResults.Text += $"Gateway address: {SNTUserData.SecureGatewayAddress}\r\n";
@@ -153,16 +154,17 @@ namespace Cloud_Workspace_Client
                 SocketException Ex = x;
                 ActiveDiagnostic.SNTReport += $"DNS failed to resolve gateway!\r\n{Ex.Message}\r\n";
                 lblNetResults.Text = $"DNS failed to resolve gateway address ({SNTUserData.SecureGatewayAddress})!\r\n";
-                return true;
+                return false;
             }
             ActiveDiagnostic.SNTReport += $"Gateway resolved to: {IP.ToString()}\r\n";
 
             // Attempt to reach auth gateway on port 443
             EP = new IPEndPoint(IP, 443);
-            using (Socket Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            using (Socket Sock = new Socket(EP.AddressFamily, SocketType.Stream, ProtocolType.Tcp))
             {
                 IAsyncResult CanConnect = Sock.BeginConnect(EP, null, null);
-                if (CanConnect.AsyncWaitHandle.WaitOne(1000, true))
+                // A refused connection also signals the wait handle, but leaves the socket unconnected.
+                if (CanConnect.AsyncWaitHandle.WaitOne(1000, true) && Sock.Connected)
                 {
                     Sock.EndConnect(CanConnect);
                     ActiveDiagnostic.SNTReport += $"Gateway is reachable\r\n";
@@ -172,24 +174,33 @@ namespace Cloud_Workspace_Client
                     Sock.Close();
                     lblNetResults.Text = $"{SNTUserData.SecureGatewayAddress} is unreachable!\r\n\r\nPlease check your network connection or contact your network administrator.\r\n";
                     ActiveDiagnostic.SNTReport += $"Gateway connection timed out!\r\n";
-                    return true;
+                    return false;
                 }
             }
 
             // Time 40 pings to gateway
-            for (int i = 0; i < 40; i++)
+            try
             {
-                using (Socket Sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+                for (int i = 0; i < 40; i++)
                 {
-                    double TotalMS = Timer.Elapsed.TotalMilliseconds;
-                    Sock.Blocking = true;
-                    Timer.Start();
-                    Sock.Connect(EP);
-                    Timer.Stop();
-                    Sock.Disconnect(true);
-                    ActiveDiagnostic.SNTReport += $"{SNTUserData.SecureGatewayAddress}    {Math.Round(Timer.Elapsed.TotalMilliseconds - TotalMS, 2)}ms\r\n";
-                    UpdateStatus(null, $"{Math.Round((double)i / 40 * 100, 0)}%    {Math.Round(Timer.Elapsed.TotalMilliseconds / (i+1), 2)}ms");
+                    using (Socket Sock = new Socket(EP.AddressFamily, SocketType.Stream, ProtocolType.Tcp))
+                    {
+                        double TotalMS = Timer.Elapsed.TotalMilliseconds;
+                        Sock.Blocking = true;
+                        Timer.Start();
+                        Sock.Connect(EP);
+                        Timer.Stop();
+                        Sock.Disconnect(true);
+                        ActiveDiagnostic.SNTReport += $"{SNTUserData.SecureGatewayAddress}    {Math.Round(Timer.Elapsed.TotalMilliseconds - TotalMS, 2)}ms\r\n";
+                        UpdateStatus(null, $"{Math.Round((double)i / 40 * 100, 0)}%    {Math.Round(Timer.Elapsed.TotalMilliseconds / (i+1), 2)}ms");
+                    }
                 }
+            }
+            catch (SocketException Ex)
+            {
+                lblNetResults.Text = $"{SNTUserData.SecureGatewayAddress} is unreachable!\r\n\r\nPlease check your network connection or contact your network administrator.\r\n";
+                ActiveDiagnostic.SNTReport += $"Gateway connection failed!\r\n{Ex.Message}\r\n";
+                return false;
             }
             
             double GatewayLatency = Math.Round(Timer.Elapsed.TotalMilliseconds / 40, 2);
@@ -313,8 +324,8 @@ namespace Cloud_Workspace_Client
             lblNetUsername.Text = "Username";
             lblNetResults.Visible = false;
             txtNetUsername.Focus();
-            txtNetUsername.SelectAll();
             txtNetUsername.Text = txtUsername.Text;
+            txtNetUsername.SelectAll();
         }
 
         private void btnResetPrefs_Click(object sender, EventArgs e)
@@ -571,7 +582,7 @@ namespace Cloud_Workspace_Client
                 cmbSSPRMethod.Items.Add("Email");
             if (!string.IsNullOrWhiteSpace(CurrentConnection.Details.UserPhone))
                 cmbSSPRMethod.Items.Add("Phone");
-            cmbSSPRMethod.SelectedIndex = 0;
+            if (cmbSSPRMethod.Items.Count > 0) cmbSSPRMethod.SelectedIndex = 0;
             pnlSSPRSelect.Visible = false;
             pnlSSPRSelect.Location = new Point(73, 95);
 
@@ -629,7 +640,7 @@ namespace Cloud_Workspace_Client
             
             if (action == SSPRState.Request)
             {
-                var results = await APIClient.RequestResetCodeAsync(txtSSPRUsername.Text.Trim(), ((string)cmbSSPRMethod.SelectedItem).Equals("Email"), ((string)cmbSSPRMethod.SelectedItem).Equals("Phone"));
+                var results = await APIClient.RequestResetCodeAsync(txtSSPRUsername.Text.Trim(), "Email".Equals(cmbSSPRMethod.SelectedItem), "Phone".Equals(cmbSSPRMethod.SelectedItem));
 
                 if (results.Successfull)
                 {

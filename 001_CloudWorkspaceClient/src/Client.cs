@@ -118,6 +118,7 @@ namespace Cloud_Workspace_Client
                 {
                     lblErrorConnection.Text = "Please check your internet connection and try again.";
                     btnConnect.Enabled = true;
+                    UseWaitCursor = false;
                     Refresh();
 
                     return;
@@ -224,8 +225,8 @@ namespace Cloud_Workspace_Client
                         // address are present.
                         if (!string.IsNullOrWhiteSpace(Cached.Details.SecureGatewayAddress) && !string.IsNullOrWhiteSpace(Cached.Details.ConnectionAddress))
                         {
-                            CurrentConnection.Details.UsingCachedInfo = true;
                             CurrentConnection.Details = Cached.Details;
+                            CurrentConnection.Details.UsingCachedInfo = true;
                             CurrentConnection.Services = Cached.Services;
                             CurrentConnection.ServicesEstablished = Cached.ServicesEstablished;
                             lblErrorConnection.Text = "Using stored info. If this continues, please contact your Support Team.";
@@ -518,6 +519,7 @@ namespace Cloud_Workspace_Client
                 {
                     btnConnect.Visible = false;
                     btnRemoteApps.Location = oneButton;
+                    btnWvd.Location = twoButtons;
                 }
             }
             // Three services or more - keep all three buttons showing

@@ -83,10 +83,10 @@ namespace Cloud_Workspace_Client
                         Log.Add("    ie4uinit.exe -ClearIconCache");
                         // Each ie4uinit step is waited on so that "-show" runs only after the
                         // cache clear has finished.
-                        Process.Start(iconUpdateProcessInfo).WaitForExit();
+                        using (var IconUpdate = Process.Start(iconUpdateProcessInfo)) IconUpdate.WaitForExit();
                         iconUpdateProcessInfo.Arguments = "-show";
                         Log.Add("    ie4uinit.exe -show");
-                        Process.Start(iconUpdateProcessInfo).WaitForExit();
+                        using (var IconUpdate = Process.Start(iconUpdateProcessInfo)) IconUpdate.WaitForExit();
                     }
                     catch (Exception ex)
                     {

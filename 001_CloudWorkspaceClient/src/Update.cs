@@ -127,7 +127,8 @@ namespace Cloud_Workspace_Client
 
                     try
                     {
-                        info = Newtonsoft.Json.JsonConvert.DeserializeObject<VersionInfo>(new WebClient().DownloadString($@"{BaseVersionUri}/{SKU}"));
+                        using (WebClient client = new WebClient())
+                            info = Newtonsoft.Json.JsonConvert.DeserializeObject<VersionInfo>(client.DownloadString($@"{BaseVersionUri}/{SKU}"));
                     }
                     catch (Exception ex)
                     {
@@ -140,7 +141,7 @@ namespace Cloud_Workspace_Client
                         }
                     }
 
-                    if ((Library.RegistryData.LastUpdateCheck < DateTime.Today || SKU.Split('-').Length > 1) || info.Urgent)
+                    if ((Library.RegistryData.LastUpdateCheck < DateTime.Today || SKU.Split('-').Length > 2) || info.Urgent)
                     {
                         Log.Add($@"  Checking for updates...");
                         Log.Add($@"  Update check was forced: {info.Urgent}");

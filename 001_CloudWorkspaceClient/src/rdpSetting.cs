@@ -30,7 +30,7 @@ namespace Cloud_Workspace_Client
                                 case "administrative session": RDPSettings.administrativesession.value = line.Split(':')[2]; break;
                                 case "allow desktop composition": RDPSettings.allowdesktopcomposition.value = line.Split(':')[2]; break;
                                 case "allow font smoothing": RDPSettings.allowfontsmoothing.value = line.Split(':')[2]; break;
-                                case "alternate shell": RDPSettings.alternateshell.value = line.Split(':')[2]; break;
+                                case "alternate shell": RDPSettings.alternateshell.value = line.Split(new[] { ':' }, 3)[2]; break;
                                 case "audiocapturemode": RDPSettings.audiocapturemode.value = line.Split(':')[2]; break;
                                 case "audiomode": RDPSettings.audiomode.value = line.Split(':')[2]; break;
                                 case "authentication level": RDPSettings.authenticationlevel.value = line.Split(':')[2]; break;
@@ -50,11 +50,11 @@ namespace Cloud_Workspace_Client
                                 case "disable wallpaper": RDPSettings.disablewallpaper.value = line.Split(':')[2]; break;
                                 case "displayconnectionbar": RDPSettings.displayconnectionbar.value = line.Split(':')[2]; break;
                                 case "domain": RDPSettings.domain.value = line.Split(':')[2]; break;
-                                case "drivestoredirect": RDPSettings.drivestoredirect.value = line.Split(':')[2]; break;
-                                case "full address": RDPSettings.fulladdress.value = line.Split(':')[2]; break;
+                                case "drivestoredirect": RDPSettings.drivestoredirect.value = line.Split(new[] { ':' }, 3)[2]; break;
+                                case "full address": RDPSettings.fulladdress.value = line.Split(new[] { ':' }, 3)[2]; break;
                                 case "gatewaybrokeringtype": RDPSettings.gatewaybrokeringtype.value = line.Split(':')[2]; break;
                                 case "gatewaycredentialssource": RDPSettings.gatewaycredentialsource.value = line.Split(':')[2]; break;
-                                case "gatewayhostname": RDPSettings.gatewayhostname.value = line.Split(':')[2]; break;
+                                case "gatewayhostname": RDPSettings.gatewayhostname.value = line.Split(new[] { ':' }, 3)[2]; break;
                                 case "gatewayprofileusagemethod": RDPSettings.gatewayprofileusagemethod.value = line.Split(':')[2]; break;
                                 case "gatewayusagemethod": RDPSettings.gatewayusagemethod.value = line.Split(':')[2]; break;
                                 case "keyboaRDPSettingshook": RDPSettings.keyboardhook.value = line.Split(':')[2]; break;
@@ -72,7 +72,7 @@ namespace Cloud_Workspace_Client
                                 case "remoteapplicationmode": RDPSettings.remoteapplicationmode.value = line.Split(':')[2]; break;
                                 case "screen mode": RDPSettings.screenmode.value = line.Split(':')[2]; break;
                                 case "session bpp": RDPSettings.sessionbpp.value = line.Split(':')[2]; break;
-                                case "shell working directory": RDPSettings.shellworkingdirectory.value = line.Split(':')[2]; break;
+                                case "shell working directory": RDPSettings.shellworkingdirectory.value = line.Split(new[] { ':' }, 3)[2]; break;
                                 case "smart sizing": RDPSettings.smartsizing.value = line.Split(':')[2]; break;
                                 case "use multimon": RDPSettings.usemultimon.value = line.Split(':')[2]; break;
                                 case "use redirection server name": RDPSettings.useredirectionservername.value = line.Split(':')[2]; break;
@@ -83,7 +83,7 @@ namespace Cloud_Workspace_Client
                                 default:
                                     try
                                     {
-                                        RDPSetting CapturedSetting = new RDPSetting(line.Split(':')[0] + ":" + line.Split(':')[1] + ":", line.Split(':')[2]);
+                                        RDPSetting CapturedSetting = new RDPSetting(line.Split(':')[0] + ":" + line.Split(':')[1] + ":", line.Split(new[] { ':' }, 3)[2]);
                                         RDPSetting ExistingSetting = RDPSettings.GetList(false).Where(x => x.name == CapturedSetting.name).FirstOrDefault();
                                         if (ExistingSetting == null && !CapturedSetting.name.Equals("signscope:s:") && !CapturedSetting.name.Equals("signature:s:") && !CapturedSetting.name.Equals("alternate full address:s:"))
                                         {

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Cloud_Workspace_Setup;
 using Xunit;
@@ -29,6 +30,22 @@ namespace Cloud_Workspace_Client.Tests
                 Assert.Equal(Rgb("PrimaryColor").ToArgb(), titleBar.BackColor.ToArgb());
                 Assert.Equal(Rgb("SecondaryColor").ToArgb(), form.BackColor.ToArgb());
                 Assert.EndsWith(Library.AssemblyVersion, version.Text);
+            }
+        }
+
+        [Fact]
+        public void RemoteAppsAndWvdGetAButtonEach()
+        {
+            var details = new CWAPI(false).Get_UserConnectionDetails("appswvd@acme", "Secret1!").GetAwaiter().GetResult();
+            using (var form = new Client())
+            {
+                var connection = (Connection)typeof(Client).GetField("CurrentConnection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                connection.Details = details;
+                connection.Services.AddRange(new[] { Connection.Service.AppService, Connection.Service.WVD });
+
+                typeof(Client).GetMethod("Connected", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+
+                Assert.NotEqual(form.Controls.Find("btnRemoteApps", true).Single().Location, form.Controls.Find("btnWvd", true).Single().Location);
             }
         }
     }

@@ -40,6 +40,25 @@ namespace Cloud_Workspace_Client.Tests
             }
         }
 
+        [Theory]
+        [InlineData("nobody@acme", "Username Not Found")]
+        [InlineData("refused@acme", "127.0.0.2 is unreachable!")]
+        [InlineData("ipv6@acme", "::1 is unreachable!")]
+        public void NetworkTestThatFailsStaysReadyToRunAgain(string username, string reason)
+        {
+            using (var form = new Client())
+            {
+                SynchronizationContext.SetSynchronizationContext(null);
+                Call(form, "btnSimpleNetwork_Click", null, EventArgs.Empty);
+                form.Controls.Find("txtNetUsername", true).Single().Text = username;
+
+                Assert.False(((Task<bool>)Call(form, "Diagnostic_SimpleNetworkTest")).GetAwaiter().GetResult());
+
+                Assert.StartsWith(reason, form.Controls.Find("lblNetResults", true).Single().Text);
+                Assert.False(((Client.Diagnostics)typeof(Client).GetField("ActiveDiagnostic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Complete);
+            }
+        }
+
         [Fact]
         public void EmailReachesTheServerWithItsAttachment()
         {

@@ -38,6 +38,8 @@ namespace Cloud_Workspace_Client.Tests
             var offered = JsonConvert.DeserializeObject<Update.VersionInfo>(new WebClient().DownloadString("https://api.updates.example/v5/version/cwc-win"));
             Assert.False(Version.Parse(offered.Version) > Version.Parse(Library.AssemblyVersion));
             var before = DateTime.Now.AddSeconds(-1);
+            // A release build checks once a day: the last check was before today.
+            Library.RegistryData.LastUpdateCheck = DateTime.Today.AddDays(-1);
 
             Assert.False(Update.Run(-1));
 

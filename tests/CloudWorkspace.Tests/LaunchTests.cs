@@ -47,6 +47,7 @@ namespace Cloud_Workspace_Client.Tests
         public void RdpFileIsReadBackIntoItsSettings()
         {
             new RDPFile().SaveRDPFile(Details("jane@acme"), new Settings { ShowTheBlueConnectionBar = false });
+            File.AppendAllLines(SharedLibrary.RDPFilePath, new[] { @"shell working directory:s:C:\Work", "kdcproxyname:s:kdc.acme.example:443" });
 
             var read = new RDPFile().RDPSettings;
 
@@ -54,6 +55,8 @@ namespace Cloud_Workspace_Client.Tests
             Assert.Equal("gateway.acme.example", read.gatewayhostname.value);
             Assert.Equal("//MS Terminal Services Plugin.1.ACME", read.loadbalanceinfo.value);
             Assert.Equal("0", read.displayconnectionbar.value);
+            Assert.Equal(@"C:\Work", read.shellworkingdirectory.value);
+            Assert.Equal("kdc.acme.example:443", read.capturedSettings.Single(s => s.name == "kdcproxyname:s:").value);
             Assert.DoesNotContain(read.capturedSettings, s => s.name.StartsWith("sign"));
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using SharedCrypt;
 using Xunit;
@@ -32,6 +33,20 @@ namespace Cloud_Workspace_Client.Tests
             var details = api.Get_UserConnectionDetails("expired@acme", newPassword).GetAwaiter().GetResult();
             Assert.False(details.InvalidPassword);
             Assert.False(details.UserPasswordExpired);
+        }
+
+        [Fact]
+        public void ResetScreenOpensForAUserWithNoEmailOrPhone()
+        {
+            var details = new CWAPI(false).Get_UserConnectionDetails("nocontact@acme").GetAwaiter().GetResult();
+            using (var form = new Client())
+            {
+                ((Connection)typeof(Client).GetField("CurrentConnection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Details = details;
+
+                typeof(Client).GetMethod("BringToSSPRScreen", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+
+                Assert.Equal("nocontact@acme", form.Controls.Find("txtSSPRUsername", true).Single().Text);
+            }
         }
 
         [Theory]
