@@ -114,8 +114,7 @@ namespace Updater
 
                     if (AllowEveryoneModify == true)
                     {
-                        RegistrySecurity ACL = new RegistrySecurity();
-                        ACL = Key.GetAccessControl();
+                        RegistrySecurity ACL = Key.GetAccessControl();
                         CanonicalizeDacl(ACL);
 
                         SecurityIdentifier SID = new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null);

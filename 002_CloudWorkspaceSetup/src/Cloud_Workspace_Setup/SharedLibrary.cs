@@ -161,11 +161,10 @@ namespace Cloud_Workspace_Setup
                 else Key.SetValue(Name, Value, Kind);
                 if (AllowEveryoneModify)
                 {
-                    RegistrySecurity ACL = new RegistrySecurity();
-                    ACL = Key.GetAccessControl();
+                    RegistrySecurity ACL = Key.GetAccessControl();
                     CanonicalizeDacl(ACL);
-                    var everyone = new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null);
-                    ACL.AddAccessRule(new RegistryAccessRule(everyone, RegistryRights.FullControl, AccessControlType.Allow));
+                    var authenticatedUsers = new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null);
+                    ACL.AddAccessRule(new RegistryAccessRule(authenticatedUsers, RegistryRights.FullControl, AccessControlType.Allow));
                     Key.SetAccessControl(ACL);
                 }
 
@@ -214,32 +213,32 @@ namespace Cloud_Workspace_Setup
                 return;
             RawSecurityDescriptor rawSecurityDescriptor =
                 new RawSecurityDescriptor(objectSecurity.GetSecurityDescriptorSddlForm(AccessControlSections.Access));
-            List<CommonAce> commonAceList1 = new List<CommonAce>();
-            List<CommonAce> commonAceList2 = new List<CommonAce>();
-            List<CommonAce> commonAceList3 = new List<CommonAce>();
-            List<CommonAce> commonAceList4 = new List<CommonAce>();
-            List<CommonAce> commonAceList5 = new List<CommonAce>();
+            List<CommonAce> implicitDenyDacl = new List<CommonAce>();
+            List<CommonAce> implicitDenyObjectDacl = new List<CommonAce>();
+            List<CommonAce> inheritedDacl = new List<CommonAce>();
+            List<CommonAce> implicitAllowDacl = new List<CommonAce>();
+            List<CommonAce> implicitAllowObjectDacl = new List<CommonAce>();
             foreach (CommonAce commonAce in rawSecurityDescriptor.DiscretionaryAcl)
             {
                 if ((commonAce.AceFlags & AceFlags.Inherited) == AceFlags.Inherited)
-                    commonAceList3.Add(commonAce);
+                    inheritedDacl.Add(commonAce);
                 else if (commonAce.AceType == AceType.AccessAllowed)
-                    commonAceList4.Add(commonAce);
+                    implicitAllowDacl.Add(commonAce);
                 else if (commonAce.AceType == AceType.AccessDenied)
-                    commonAceList1.Add(commonAce);
+                    implicitDenyDacl.Add(commonAce);
                 else if (commonAce.AceType == AceType.AccessAllowedObject)
-                    commonAceList5.Add(commonAce);
+                    implicitAllowObjectDacl.Add(commonAce);
                 else if (commonAce.AceType == AceType.AccessDeniedObject)
-                    commonAceList2.Add(commonAce);
+                    implicitDenyObjectDacl.Add(commonAce);
             }
             int aceIndex = 0;
             RawAcl newDacl = new RawAcl(rawSecurityDescriptor.DiscretionaryAcl.Revision,
                 rawSecurityDescriptor.DiscretionaryAcl.Count);
-            commonAceList1.ForEach(x => newDacl.InsertAce(aceIndex++, x));
-            commonAceList2.ForEach(x => newDacl.InsertAce(aceIndex++, x));
-            commonAceList4.ForEach(x => newDacl.InsertAce(aceIndex++, x));
-            commonAceList5.ForEach(x => newDacl.InsertAce(aceIndex++, x));
-            commonAceList3.ForEach(x => newDacl.InsertAce(aceIndex++, x));
+            implicitDenyDacl.ForEach(x => newDacl.InsertAce(aceIndex++, x));
+            implicitDenyObjectDacl.ForEach(x => newDacl.InsertAce(aceIndex++, x));
+            implicitAllowDacl.ForEach(x => newDacl.InsertAce(aceIndex++, x));
+            implicitAllowObjectDacl.ForEach(x => newDacl.InsertAce(aceIndex++, x));
+            inheritedDacl.ForEach(x => newDacl.InsertAce(aceIndex++, x));
             if (aceIndex != rawSecurityDescriptor.DiscretionaryAcl.Count)
                 return;
             rawSecurityDescriptor.DiscretionaryAcl = newDacl;
