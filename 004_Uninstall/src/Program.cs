@@ -13,7 +13,7 @@ namespace Uninstall
             // Each path stays empty when its registry value cannot be read. Directory calls on an
             // empty path throw, and the surrounding catch blocks skip that step.
             string autoUpdatePath = "";
-            string appUpdaterPath = "";
+            string clientPath = "";
             string appPath = "";
             string ClientName = "";
 
@@ -46,7 +46,7 @@ namespace Uninstall
             try
             {
                 RegistryKey x64hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
-                appUpdaterPath = x64hklm.OpenSubKey("Software\\TelbeDor\\Cloud Workspace Client").GetValue("ClientParentPath").ToString();
+                clientPath = x64hklm.OpenSubKey("Software\\TelbeDor\\Cloud Workspace Client").GetValue("ClientParentPath").ToString();
             }
             catch { }
 
@@ -62,8 +62,8 @@ namespace Uninstall
             string comStartPathClient = ClientName == "" ? "" : comStartPath + "\\" + ClientName;
             string startPathClient = ClientName == "" ? "" : startPath + "\\" + ClientName;
 
-            string deskLnkClient = comDesktopPath + "\\" + ClientName + ".lnk";
-            string deskLnkClient2 = deskPath + "\\" + ClientName + ".lnk";
+            string comDeskLnkClient = comDesktopPath + "\\" + ClientName + ".lnk";
+            string deskLnkClient = deskPath + "\\" + ClientName + ".lnk";
             string taskbarLnkClient = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\Microsoft\\Internet Explorer\\Quick Launch\\User Pinned\\TaskBar" + "\\" + ClientName + ".lnk";
 
             // Kill Process
@@ -86,8 +86,8 @@ namespace Uninstall
             {
                 // A recursive delete stops at the first locked file. The fallback below removes
                 // what it can, file by file and folder by folder.
-                Directory.Delete(appUpdaterPath, true);
-                Console.WriteLine("Removed " + appUpdaterPath);
+                Directory.Delete(clientPath, true);
+                Console.WriteLine("Removed " + clientPath);
             }
             catch {
                 // can't delete the treat wrapper but let's delete everything else
@@ -95,9 +95,9 @@ namespace Uninstall
                 {
                     // Only subfolders are walked here. Files directly in the root go only with the
                     // final recursive delete.
-                    string[] appUpdaterBin = Directory.GetDirectories(appUpdaterPath);
+                    string[] clientBin = Directory.GetDirectories(clientPath);
 
-                    foreach (string folder in appUpdaterBin)
+                    foreach (string folder in clientBin)
                     {
                         string thisFolder = new DirectoryInfo(folder).FullName;
 
@@ -129,8 +129,8 @@ namespace Uninstall
                     try
                     {
                         // CloudWorkspaceClient
-                        Directory.Delete(appUpdaterPath, true);
-                        Console.WriteLine("Removed " + appUpdaterPath);
+                        Directory.Delete(clientPath, true);
+                        Console.WriteLine("Removed " + clientPath);
                     }
                     catch { }
                 } catch { }
@@ -224,15 +224,15 @@ namespace Uninstall
             {
                 // File.Delete does not throw when the file is already gone, so a missing shortcut
                 // counts as removed.
-                File.Delete(deskLnkClient);
-                Console.WriteLine("Removed " + deskLnkClient);
+                File.Delete(comDeskLnkClient);
+                Console.WriteLine("Removed " + comDeskLnkClient);
             }
             catch { }
 
             try
             {
-                File.Delete(deskLnkClient2);
-                Console.WriteLine("Removed " + deskLnkClient2);
+                File.Delete(deskLnkClient);
+                Console.WriteLine("Removed " + deskLnkClient);
             }
             catch { }
 
