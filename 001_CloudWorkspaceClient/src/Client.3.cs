@@ -101,9 +101,8 @@ namespace Cloud_Workspace_Client
             // Get the real IP address of the API URL
             IPAddress IP = IPAddress.Parse("0.0.0.0");
             try { IP = (await Dns.GetHostEntryAsync("api.desktop-portal.example")).AddressList[0]; }
-            catch (SocketException x)
+            catch (SocketException Ex)
             {
-                SocketException Ex = x;
                 ActiveDiagnostic.SNTReport += $"DNS failed to resolve API hostname!\r\n{Ex.Message}\r\n";
                 lblNetResults.Text = "DNS failed to resolve api.desktop-portal.example!\r\n\r\nPlease check your network connection or contact your network administrator.\r\n";
                 return false;
@@ -149,9 +148,8 @@ namespace Cloud_Workspace_Client
             // Get the real IP address of the auth gateway
             IP = IPAddress.Parse("0.0.0.0");
             try { IP = (await Dns.GetHostEntryAsync(SNTUserData.SecureGatewayAddress)).AddressList[0]; }
-            catch (SocketException x)
+            catch (SocketException Ex)
             {
-                SocketException Ex = x;
                 ActiveDiagnostic.SNTReport += $"DNS failed to resolve gateway!\r\n{Ex.Message}\r\n";
                 lblNetResults.Text = $"DNS failed to resolve gateway address ({SNTUserData.SecureGatewayAddress})!\r\n";
                 return false;
@@ -223,13 +221,13 @@ namespace Cloud_Workspace_Client
 
         private void btnDeleteCreds_Click(object sender, EventArgs e)
         {
-            ActiveDiagnostic = new Diagnostics("ClearSavedCredentials");
+            ActiveDiagnostic = new Diagnostics(Diagnostics.ClearSavedCredentialsName);
             Diagnostic_ClearSavedCredentials();
         }
 
         private void btnSimpleNetwork_Click(object sender, EventArgs e)
         {
-            ActiveDiagnostic = new Diagnostics("SimpleNetworkTest");
+            ActiveDiagnostic = new Diagnostics(Diagnostics.SimpleNetworkTestName);
             RefreshNetworkTab();
             tabControl.SelectedTab = tabNetworkTest;
         }
@@ -330,7 +328,7 @@ namespace Cloud_Workspace_Client
 
         private void btnResetPrefs_Click(object sender, EventArgs e)
         {
-            ActiveDiagnostic = new Diagnostics("ResetPreferences");
+            ActiveDiagnostic = new Diagnostics(Diagnostics.ResetPreferencesName);
             Diagnostic_ResetPreferences();
         }
 
@@ -547,7 +545,7 @@ namespace Cloud_Workspace_Client
             }
         }
 
-        private void LaunchWvdH5() => Process.Start("http://aka.ms/wvdweb");
+        private void LaunchWvdH5() => Process.Start(WvdEnvironment.H5Uri.ToString());
 
         private void BringToSSPRScreen()
         {

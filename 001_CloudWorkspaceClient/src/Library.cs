@@ -23,7 +23,7 @@ namespace Cloud_Workspace_Client
             {
                 // The DWORD value 0xEF is fixed for every thumbprint. Registry failures are
                 // swallowed, so callers cannot tell whether the entry was written.
-                Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Terminal Server Client\PublisherBypassList", Thumbprint.ToUpper(), (int)0xEF, RegistryValueKind.DWord);
+                Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Terminal Server Client\PublisherBypassList", Thumbprint.ToUpper(), 0xEF, RegistryValueKind.DWord);
             }
             catch { }
         }
@@ -36,7 +36,7 @@ namespace Cloud_Workspace_Client
         {
             try
             {
-                Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Terminal Server Client\PublisherBypassList", Thumbprint.ToUpper(), (int)0xEF, RegistryValueKind.DWord);
+                Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Terminal Server Client\PublisherBypassList", Thumbprint.ToUpper(), 0xEF, RegistryValueKind.DWord);
             }
             catch { }
         }
@@ -202,10 +202,10 @@ namespace Cloud_Workspace_Client
                 // "1" marks the release as active.
                 dynamic Value = _GetRegistryEntry(SharedLibrary.BaseKey, Release, typeof(int), 0);
 
-                if ((bool)(Value == null))
+                if (Value == null)
                     return false;
 
-                if ((bool)(Value == 1))
+                if (Value == 1)
                     return true;
                 else
                     return false;
