@@ -15,10 +15,10 @@ for pid in "$RUN"/*.pid; do
 done
 [ "${1:-}" = stop ] && exit 0
 
-MONO_IOMAP=all mono stubs/Installer/bin/Debug/net48/Installer.exe 001_CloudWorkspaceClient/bin/Debug/net48
+MONO_IOMAP=all mono stubs/Installer/bin/Debug/net48/Installer.exe CloudWorkspaceClient/bin/Debug/net48
 ln -sf "$PWD/stubs/bin/ie4uinit.exe" "$(sed -n 's/^UpdaterParentPath=//p' stubs/Installer/install.ini)/ie4uinit.exe"
 # The update the version server offers: the same client, built as version 2.0.0
-dotnet build 001_CloudWorkspaceClient/CloudWorkspaceClient.csproj -nologo -v q -p:Version=2.0.0 \
+dotnet build CloudWorkspaceClient/CloudWorkspaceClient.csproj -nologo -v q -p:Version=2.0.0 \
     -p:IntermediateOutputPath=obj/update/ -o "$RUN/update" > /dev/null
 
 HOSTS="api.broker.example legacy-api.broker.example dev-api.broker.example api.desktop-portal.example

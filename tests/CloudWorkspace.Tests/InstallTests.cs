@@ -89,7 +89,7 @@ namespace Cloud_Workspace_Client.Tests
             Assert.True(Directory.Exists(client) && Directory.Exists(updater) && File.Exists(taskbar));
             try
             {
-                Assert.Equal(0, Run(Path.Combine(repo, "004_Uninstall/bin/Debug/net48/Uninstall.exe")));
+                Assert.Equal(0, Run(Path.Combine(repo, "Uninstall/bin/Debug/net48/Uninstall.exe")));
 
                 Assert.False(Directory.Exists(client));
                 Assert.False(Directory.Exists(updater));
@@ -102,7 +102,7 @@ namespace Cloud_Workspace_Client.Tests
             }
             finally
             {
-                Run(Path.Combine(repo, "stubs/Installer/bin/Debug/net48/Installer.exe"), "\"" + Path.Combine(repo, "001_CloudWorkspaceClient/bin/Debug/net48") + "\"");
+                Run(Path.Combine(repo, "stubs/Installer/bin/Debug/net48/Installer.exe"), "\"" + Path.Combine(repo, "CloudWorkspaceClient/bin/Debug/net48") + "\"");
             }
         }
     }
